@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PopupSplitOrDrop : PopupResourceItem {
+
+    public Transform SplitButton;
+
+    /// <summary>
+    /// The description is filled once at Start, from the item selected at that moment.
+    /// </summary>
+    override protected void Start()
+    {
+        base.Start();
+
+        if(GameplayManager.Instance.SelectedResourceItem != null)
+        {
+            _description.text = LanguageDictionary.Instance.GetResourceDesc(GameplayManager.Instance.SelectedResourceItem.Resource.Type.ToString());
+        }
+    }
+
+    override public void Show()
+    {
+        base.Show();
+
+        if (GameplayManager.Instance.SelectedResourceItem == null)
+        {
+            Hide();
+            return;
+        }
+
+        // Splitting needs more than one ton, an owning ship and a free slot on that ship.
+        if(GameplayManager.Instance.SelectedResourceItem.Tons == 1 || 
+            GameplayManager.Instance.SelectedResourceItem.ParentSlot.SpaceShip == null ||
+            GameplayManager.Instance.SelectedResourceItem.ParentSlot.SpaceShip.GetEmptySlot() == null)
+        {
+            SplitButton.gameObject.SetActive(false);
+        }
+        else
+        {
+            SplitButton.gameObject.SetActive(true);
+        }
+    }
+}
