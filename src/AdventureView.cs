@@ -1,3 +1,4 @@
+using Assets.Code.UI2.Presenter.Gameplay;
 using Assets.Code.Model.SolarSystem;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Assets.Code.Model.Configuration;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Code.Model.SolarSystem;

@@ -1,3 +1,4 @@
+using Assets.Code.Model.Configuration;
 using UnityEngine;
 using System.Collections;
 using Assets.Code.Model;
@@ -79,6 +80,12 @@ public class GameplayManager : MonoBehaviour
 			Destroy (Instance.gameObject);
 			DontDestroyOnLoad(this);
 		} 
+		else {
+			// The first GameplayManager of a run loads the settings and takes its start from them.
+			Parameters.Load();
+			Player.IsLoadingGame = Parameters.IsLoadingGame;
+			Player.IsPlayingTutorial = Parameters.IsPlayingTutorial;
+		}
 		Instance = this;
 	}
 		

@@ -1,3 +1,4 @@
+using Assets.Code.Model.Configuration;
 using UnityEngine;
 
 public class LoadingScene : MonoBehaviour

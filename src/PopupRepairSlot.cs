@@ -1,3 +1,4 @@
+using Assets.Code.Model;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

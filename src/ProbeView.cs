@@ -59,7 +59,7 @@ public class ProbeView : MonoBehaviour
     {
         HidePanel();
 
-        IHasResources resourceInfo = GameplayManager.Instance.Player.CurrentStar.GetSelectedInfo<SpatialObjectInfo>();
+        IHasResources resourceInfo = (IHasResources)GameplayManager.Instance.Player.CurrentStar.GetSelectedInfo<SpatialObjectInfo>();
         if (!resourceInfo.HasResources())
         {
             if (_panel != null)

@@ -66,7 +66,7 @@ public class ResourceFoundView : MonoBehaviour
 
         // The action button drills when coming from the land or garden view and probes when coming
         // from an orbit view. If none of these is active, the previous action is kept.
-        if (View.Instance.LandView.gameObject.activeInHierarchy || View.Instance.GardenView.gameObject.activeInHierarchy)
+        if (View.Instance.LandView.gameObject.activeInHierarchy || View.Instance.GardenPlanetView.gameObject.activeInHierarchy)
         {
             ui.TextActionButton.text = LanguageDictionary.Instance.GetInterfaceDesc("drill");
             _secondAction = ShowPopupDrill;
@@ -190,7 +190,7 @@ public class ResourceFoundView : MonoBehaviour
         }
         else if (GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Type == SpatialObjectType.GardenPlanet)
         {
-            View.Instance.GardenView.gameObject.GetComponent<ViewConfiguration>().ChangeView();
+            View.Instance.GardenPlanetView.gameObject.GetComponent<ViewConfiguration>().ChangeView();
         }
         else if (GameplayManager.Instance.Player.SelectedSpatialObjectInfo.Type == SpatialObjectType.Star)
         {

@@ -1,3 +1,4 @@
+using Assets.Code.Model.AlienModel;
 using UnityEngine;
 using System.IO;
 using System.Security.Cryptography;
@@ -22,7 +23,9 @@ public class SaveManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-	
+		// The game starts once the scene's objects are enabled: a saved game is continued when there is one.
+		GameplayManager.Instance.Player.IsLoadingGame &= ExistSaveFilePath();
+		LoadGame();
 	}
 
     public void LoadGame()

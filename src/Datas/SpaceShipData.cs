@@ -1,3 +1,4 @@
+using Code.UI;
 using UnityEngine;
 
 namespace Datas

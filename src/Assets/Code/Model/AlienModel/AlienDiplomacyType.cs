@@ -1,0 +1,7 @@
+namespace Assets.Code.Model.AlienModel
+{
+    public enum AlienDiplomacyType
+    {
+        NONE
+    }
+}

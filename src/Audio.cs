@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The music player: records what plays; nothing is heard.
+/// </summary>
+public class Audio : MonoBehaviour
+{
+    public static Audio Instance;
+
+    public AudioClip CurrentMusic { get; private set; }
+
+    public void OnEnable()
+    {
+        Instance = this;
+    }
+
+    public void PlayMusic(AudioClip clip, float fadeTime, bool loop)
+    {
+        CurrentMusic = clip;
+    }
+
+    public void StopMusic(float fadeTime)
+    {
+        CurrentMusic = null;
+    }
+}

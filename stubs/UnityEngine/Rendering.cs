@@ -1,0 +1,261 @@
+// Stand-in for the game engine's assets, rendering, animation and audio types: they keep their
+// state only (no rendering, no sound output), and the inspector attributes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return Activator.CreateInstance<T>();
+		}
+	}
+
+	public class Sprite : Object
+	{
+		public Sprite() { }
+		public Sprite(string name) { this.name = name; }
+	}
+
+	public class Texture : Object { }
+
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(string name) { this.name = name; }
+	}
+
+	public class Font : Object
+	{
+		public Font() { }
+		public Font(string name) { this.name = name; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+
+		public Material() { }
+		public Material(string name) { this.name = name; }
+		public Material(Material source)
+		{
+			name = source.name;
+			foreach (var p in source._properties) _properties[p.Key] = p.Value;
+		}
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public void SetTexture(string property, Texture texture) { _properties[property] = texture; }
+		public Texture GetTexture(string property) { object v; return _properties.TryGetValue(property, out v) ? v as Texture : null; }
+		public void SetColor(string property, Color c) { _properties[property] = c; }
+		public Color GetColor(string property) { object v; return _properties.TryGetValue(property, out v) && v is Color c ? c : Color.white; }
+		public void SetFloat(string property, float f) { _properties[property] = f; }
+		public float GetFloat(string property) { object v; return _properties.TryGetValue(property, out v) && v is float f ? f : 0f; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material sharedMaterial;
+
+		/// <summary>The renderer's material (one is made on first use when none is set).</summary>
+		public Material material
+		{
+			get { return sharedMaterial ?? (sharedMaterial = new Material("Default-Material")); }
+			set { sharedMaterial = value; }
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f;
+		public float fieldOfView = 60f;
+		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public float startSize = 1f;
+		public float startSpeed = 1f;
+		public bool isPlaying;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class CanvasGroup : Component
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+	}
+
+	public class Canvas : Behaviour
+	{
+		public float scaleFactor = 1f;
+	}
+
+	/// <summary>
+	/// Keeps the parameters set and records what is played. The clips themselves are not here: the
+	/// scene may give a state or trigger an event that fires when its clip ends, as the clips' animation
+	/// events and animated properties do.
+	/// </summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+		readonly HashSet<string> _triggers = new HashSet<string>();
+		readonly List<ClipEvent> _events = new List<ClipEvent>();
+		public readonly List<string> Played = new List<string>();
+		public float speed = 1f;
+
+		class ClipEvent
+		{
+			public string Name;
+			public float Length;
+			public Action<Animator> Action;
+		}
+
+		/// <summary>What the clip of a state or trigger does when it ends (set up by the scene).</summary>
+		public void AddClipEvent(string stateOrTrigger, float length, Action<Animator> action)
+		{
+			_events.Add(new ClipEvent { Name = stateOrTrigger, Length = length, Action = action });
+		}
+
+		public string LastPlayed { get { return Played.Count > 0 ? Played[Played.Count - 1] : null; } }
+
+		public IReadOnlyDictionary<string, bool> Bools { get { return _bools; } }
+
+		public void SetBool(string name, bool value) { _bools[name] = value; }
+		public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
+
+		public void SetTrigger(string name)
+		{
+			_triggers.Add(name);
+			Run(name);
+		}
+
+		public void ResetTrigger(string name) { _triggers.Remove(name); }
+		public bool IsTriggerSet(string name) { return _triggers.Contains(name); }
+
+		public void Play(string stateName)
+		{
+			Run(stateName);
+		}
+
+		/// <summary>A new state interrupts the clips that were playing, and their end events.</summary>
+
+		public void StopPlayback() { }
+
+		void Run(string name)
+		{
+			Engine.CancelAfter(this);
+			Played.Add(name);
+			foreach (ClipEvent e in _events)
+			{
+				if (e.Name != name) continue;
+				if (gameObject.activeInHierarchy) Engine.After(this, e.Length, e.Action);
+			}
+		}
+	}
+
+	public class AudioClip : Object
+	{
+		public AudioClip() { }
+		public AudioClip(string name) { this.name = name; }
+		public float length = 1f;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		public bool mute;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip c) { }
+	}
+
+	[Serializable]
+	public class Keyframe
+	{
+		public float time, value;
+		public Keyframe() { }
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+
+		public float Evaluate(float t)
+		{
+			if (keys.Length == 0) return 0f;
+			if (t <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+			{
+				if (t <= keys[i].time)
+				{
+					Keyframe a = keys[i - 1], b = keys[i];
+					return Mathf.Lerp(a.value, b.value, (t - a.time) / (b.time - a.time));
+				}
+			}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : Attribute { }
+
+	public class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class MultilineAttribute : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Globalization;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A fresh start of the program for each test: its own local data folder (preferences and saves),
+	/// a seeded Random, the host's scenes, and the host's commands to play as a player types them.
+	/// </summary>
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly string DataFolder;
+		protected readonly StringWriter Output = new StringWriter();
+		protected readonly Commands Commands;
+
+		protected GameTest()
+		{
+			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(DataFolder);
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Commands = new Commands(Output);
+		}
+
+		/// <summary>Starts the program at the scene, with Random seeded.</summary>
+		protected void Start(string scene, int seed = 1234)
+		{
+			UnityEngine.Random.seed = seed;
+			Scenes.Start(scene);
+			Engine.Wait(Commands.FramesAfterCommand);
+		}
+
+		/// <summary>Types the commands, one a line, and returns what they printed.</summary>
+		protected string Type(params string[] lines)
+		{
+			Output.GetStringBuilder().Clear();
+			foreach (string line in lines)
+			{
+				Commands.Run(line);
+			}
+			return Output.ToString();
+		}
+
+		public void Dispose()
+		{
+			Engine.Reset();
+			try
+			{
+				Directory.Delete(DataFolder, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}
