@@ -65,6 +65,12 @@ namespace Host
 			{
 				_output.WriteLine("Cannot do that: " + e.Message);
 			}
+			catch (Exception e)
+			{
+				// A script's exception is logged and the game goes on, as the engine does.
+				Debug.LogException(e);
+				_output.WriteLine("Error: " + e.Message);
+			}
 		}
 
 		/// <summary>

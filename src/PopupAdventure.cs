@@ -17,6 +17,7 @@ public class PopupAdventure : Popup
 
     public void Show(Adventure adventure)
     {
+        Show();
         if (Text != null)
         {
             Text.text = adventure.Text;
@@ -43,8 +44,6 @@ public class PopupAdventure : Popup
                 button.GetComponent<Button>().onClick.AddListener(() => AdventureView.Instance.ChooseAction(index));
             }
         }
-
-        Show();
     }
 
     public override void Show()

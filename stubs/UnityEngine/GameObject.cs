@@ -243,6 +243,11 @@ namespace UnityEngine
 		{
 			_gameObject.BroadcastMessage(methodName, value, options);
 		}
+
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			_gameObject.BroadcastMessage(methodName, null, options);
+		}
 	}
 
 	public class Behaviour : Component

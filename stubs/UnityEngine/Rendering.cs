@@ -123,7 +123,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 		readonly HashSet<string> _triggers = new HashSet<string>();
-		readonly List<ClipEvent> _events = new List<ClipEvent>();
+		List<ClipEvent> _events = new List<ClipEvent>();
 		public readonly List<string> Played = new List<string>();
 		public float speed = 1f;
 

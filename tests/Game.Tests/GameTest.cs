@@ -36,6 +36,17 @@ namespace Game.Tests
 			Engine.Wait(Commands.FramesAfterCommand);
 		}
 
+		/// <summary>A new game from the loading scene, as the main menu would start it.</summary>
+		protected Player NewGame(bool tutorial = false, int seed = 1234)
+		{
+			PlayerPrefs.SetInt("IsPlayingTutorial", tutorial ? 1 : 0);
+			PlayerPrefs.Save();
+			Start(Assets.Code.Model.Configuration.Constant.LOADING_SCENE, seed);
+			Type("wait 0.3");
+			Assert.Equal(Assets.Code.Model.Configuration.Constant.GAME_SCENE, Engine.LoadedScene);
+			return GameplayManager.Instance.Player;
+		}
+
 		/// <summary>Types the commands, one a line, and returns what they printed.</summary>
 		protected string Type(params string[] lines)
 		{

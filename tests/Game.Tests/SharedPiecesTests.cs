@@ -1,0 +1,219 @@
+using System.Collections.Generic;
+using Assets.Code.Model;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SharedPiecesTests : GameTest
+	{
+		/// <summary>Records the view messages a view's scripts receive.</summary>
+		class ViewRecorder : MonoBehaviour
+		{
+			public static readonly List<string> Calls = new List<string>();
+			void LoadView() { Calls.Add(name + ".LoadView"); }
+			void UnloadView() { Calls.Add(name + ".UnloadView"); }
+		}
+
+		[Fact]
+		public void MessagePopupShowsTheKeysTextAndRunsItsActionOnceWhenClosed()
+		{
+			NewGame();
+			int closed = 0;
+			View.Instance.ShowPopup("planetDry", () => closed++);
+			string screen = Type("screen Canvas/ModalPanelPopup");
+			Assert.Contains(LanguageDictionary.Instance.GetValue("interface", "planetDry"), screen);
+
+			Type("click Canvas/ModalPanelPopup/PopupMessage(Clone) Close", "wait 0.5");
+			Assert.Equal(1, closed);
+			Assert.False(View.Instance.ModalPanelPopup.IsVisible);
+			Assert.Contains("Cannot do that", Type("click Canvas/ModalPanelPopup/PopupMessage(Clone) Close"));
+			Assert.Equal(1, closed);
+
+			View.Instance.ShowPopup("A plain text");
+			Assert.Contains("\"A plain text\"", Type("screen Canvas/ModalPanelPopup"));
+		}
+
+		[Fact]
+		public void ChangeViewUnloadsTheCurrentViewThenLoadsTheNewOneThenRunsTheAction()
+		{
+			NewGame();
+			Transform galaxy = View.Instance.GalaxyView.transform;
+			Transform ship = View.Instance.SpaceShipView.transform;
+			galaxy.gameObject.AddComponent<ViewRecorder>();
+			ship.gameObject.AddComponent<ViewRecorder>();
+			ViewRecorder.Calls.Clear();
+
+			ship.GetComponent<ViewConfiguration>().ChangeView(() => ViewRecorder.Calls.Add("action"));
+			Assert.Equal(new[] { "GalaxyView.UnloadView", "SpaceShipView.LoadView", "action" }, ViewRecorder.Calls);
+			Assert.Equal(ship, View.Instance.CurrentView);
+			Assert.Equal(galaxy, View.Instance.PreviousView);
+			Assert.False(galaxy.gameObject.activeSelf);
+			Assert.True(ship.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void InstantiatedViewGoesIntoTheCanvasAndBecomesCurrentWhenItHidesTheCurrentOne()
+		{
+			NewGame();
+			RenderingReferenceData data = RenderingReference.Instance.RenderingData;
+			ViewConfiguration waiting = View.Instance.InstantiateView(data.PrefabSOSYellow.Reference, false);
+			Assert.Equal(View.Instance.transform, waiting.transform.parent);
+			Assert.False(waiting.gameObject.activeSelf);
+			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
+
+			ViewConfiguration shown = View.Instance.InstantiateView(data.PrefabNightBeaconGreen.Reference, true);
+			Assert.Equal(shown.transform, View.Instance.CurrentView);
+			Assert.False(View.Instance.GalaxyView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PopupShowsThenEndsHiddenAfterItsAnimationAndConfirmRunsOnlyOnConfirm()
+		{
+			NewGame();
+			int confirmed = 0;
+			View.Instance.PopupConfirm.Show(() => confirmed++);
+			Assert.True(View.Instance.PopupConfirm.IsVisible);
+			Assert.Contains(LanguageDictionary.Instance.GetInterfaceDesc("confirmationText"), Type("screen Canvas/Popups/PopupConfirm"));
+			Type("click Canvas/Popups/PopupConfirm Cancel");
+			Assert.False(View.Instance.PopupConfirm.IsVisible);
+			Type("wait 0.3");
+			Assert.False(View.Instance.PopupConfirm.gameObject.activeSelf);
+			Assert.Equal(0, confirmed);
+
+			View.Instance.PopupConfirm.Show(() => confirmed++);
+			Type("click Canvas/Popups/PopupConfirm Confirm");
+			Assert.Equal(1, confirmed);
+		}
+
+		[Fact]
+		public void DictionaryLooksUpByCategoryFormatsAndFollowsTheLanguage()
+		{
+			PlayerPrefs.SetInt("Language", (int)Language.de);
+			PlayerPrefs.SetString("NewVersion", "MP");
+			NewGame();
+			LanguageDictionary dictionary = LanguageDictionary.Instance;
+			Assert.Equal("Treibstoff", dictionary.GetInterfaceDesc("fuel"));
+			Assert.Contains("1234", dictionary.GetInterfaceDesc("score", 1234));
+			Assert.NotEqual(dictionary.GetTechnologyName("DR"), dictionary.GetTechnologyDesc("DR"));
+			Assert.NotEqual(dictionary.GetResourceName("Iron"), dictionary.GetResourceDesc("Iron"));
+			Assert.Equal(dictionary.GetValue("technologyName", "DR"), dictionary.GetTechnologyName("DR"));
+			Assert.Null(dictionary.GetValue("interface", "noSuchKey"));
+			Assert.Equal("noSuchKey", dictionary.GetInterfaceDesc("noSuchKey"));
+		}
+
+		[Fact]
+		public void AlienWordsReadAsHumanWordsOnlyOnceKnown()
+		{
+			Player player = NewGame();
+			DebugMode.Instance.DecodeAlienLanguage = false;
+			Assert.Equal("zorg and kelu", AlienDictionnary.Instance.TranslateGamePhrase("zorg and kelu"));
+			player.ListKnownWords.Add("kelu");
+			Assert.Equal("zorg and water", AlienDictionnary.Instance.TranslateGamePhrase("zorg and kelu"));
+			DebugMode.Instance.DecodeAlienLanguage = true;
+			Assert.Equal("star and water", AlienDictionnary.Instance.TranslateGamePhrase("zorg and kelu"));
+		}
+
+		[Fact]
+		public void AchievementIsUnlockedOnceAndKeptAcrossRuns()
+		{
+			NewGame();
+			AchievementManager.Instance.UnlockAchievement(AchievementType.GetGold);
+			PlayerPrefs.SetInt("AchievementGetGold", 7);
+			AchievementManager.Instance.UnlockAchievement(AchievementType.GetGold);
+			Assert.Equal(7, PlayerPrefs.GetInt("AchievementGetGold"));
+			PlayerPrefs.Save();
+
+			Start(Scenes.Splash);
+			Assert.True(PlayerPrefs.HasKey("AchievementGetGold"));
+			Assert.False(PlayerPrefs.HasKey("AchievementGetOmega"));
+		}
+
+		[Fact]
+		public void SoundsAndMusicRecordWhatPlays()
+		{
+			NewGame();
+			SoundReference.Instance.PlayRepair();
+			Assert.Equal("Repair", SoundReference.Instance.LastSound.name);
+			SoundReference.Instance.NextMusicType = SoundReference.MusicType.GameOver;
+			Assert.Equal("GameOverMusic", Audio.Instance.CurrentMusic.name);
+			Audio.Instance.StopMusic(1f);
+			Assert.Null(Audio.Instance.CurrentMusic);
+			GameplayManager.Instance.Parameters.SoundState = false;
+			SoundReference.Instance.PlayDrill();
+			Assert.Equal("Repair", SoundReference.Instance.LastSound.name);
+		}
+
+		[Fact]
+		public void ItemsShowTheirContentAndFreeTheirSlotAtOnce()
+		{
+			Player player = NewGame();
+			EmptySlot slot = player.SpaceShip.GetEmptySlot();
+			Transform t = Object.Instantiate(RenderingReference.Instance.RenderingData.PrefabResourceItem.Reference, slot.transform);
+			ResourceItem item = t.GetComponent<ResourceItem>();
+			item.Init(slot, ResourceType.Iron, 7);
+			Assert.Equal("7", item.ui.Tons.text);
+			Assert.Equal(slot.Index, item.IndexSlot);
+			Assert.Same(item, slot.Item);
+			item.NewQuantity(3);
+			Assert.Equal(3, player.SpaceShip.GetResourceCount(ResourceType.Iron));
+			item.Destroy();
+			Assert.Equal(0, slot.transform.childCount);
+			Assert.Null(slot.Item);
+
+			Transform b = Object.Instantiate(RenderingReference.Instance.RenderingData.PrefabBrokenSlotItem.Reference, slot.transform);
+			b.GetComponent<BrokenSlotItem>().Init(slot);
+			Assert.True(slot.IsBroken);
+			Assert.NotSame(slot, player.SpaceShip.GetEmptySlot());
+		}
+
+		[Fact]
+		public void SlotsAreOrderedByRowThenColumn()
+		{
+			NewGame();
+			EmptySlot Slot(int x, int y)
+			{
+				EmptySlot slot = new GameObject("Slot").AddComponent<EmptySlot>();
+				slot.IndexX = x;
+				slot.IndexY = y;
+				return slot;
+			}
+			List<EmptySlot> slots = new List<EmptySlot> { Slot(1, 1), Slot(0, 1), Slot(2, 0), Slot(0, 0) };
+			slots.Sort(new EmptySlotComparer());
+			Assert.Equal(new[] { "0,0", "2,0", "0,1", "1,1" }, slots.ConvertAll(s => s.IndexX + "," + s.IndexY));
+		}
+
+		[Fact]
+		public void FloatingValueShowsItsSignAndGoesAway()
+		{
+			NewGame();
+			Transform t = Object.Instantiate(RenderingReference.Instance.RenderingData.PrefabTextValue.Reference, View.Instance.GaugeFuelTextValues);
+			t.GetComponent<TextValue>().InitTextValue(-3, 2);
+			Assert.Equal("-3", t.GetComponent<Text>().text);
+			Assert.False(t.GetComponent<Text>().enabled);
+			Type("wait 0.3");
+			Assert.True(t.GetComponent<Text>().enabled);
+			Type("wait 1");
+			Assert.True(t == null);
+		}
+
+		[Fact]
+		public void PlayersQueriesReadItsShipAndTheData()
+		{
+			Player player = NewGame();
+			Assert.Equal(ResourceType.Iron, player.GetResourceType("Fe"));
+			Assert.Equal(TechnologyType.Drill, player.GetTechnologyType("DR"));
+			Assert.Equal(TechnologyType.None, player.GetTechnologyType("??"));
+			Assert.Equal(SpaceShipResourceType.Oxygen, player.GetSpaceShipResourceType("oxygen"));
+			Assert.True(player.HasWorkingTechnology("DR"));
+			Assert.False(player.HasResource("Fe"));
+			player.SpaceShip.AddResource(ResourceType.Iron, 2);
+			Assert.True(player.HasResource(ResourceType.Iron));
+			Assert.Equal(100, player.Fuel);
+			Assert.Equal(GameOverType.None, player.GameOver);
+			Assert.False(player.IsGameOver);
+		}
+	}
+}
