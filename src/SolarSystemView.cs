@@ -72,6 +72,10 @@ public class SolarSystemView : MonoBehaviour
                     break;
             }
 
+            if (spatialObject != ui.Star && spatialObject != ui.BlackHole)
+            {
+                spatialObject.name = info.Type.ToString() + info.Index;
+            }
             spatialObject.Info = info;
             spatialObject.ui.Rect.anchoredPosition = new Vector2(info.Index * ui.Spacing, 0);
             spatialObject.Show();

@@ -221,9 +221,8 @@ namespace Assets.Code.UI2.Presenter.Gameplay
             float distance = DistanceToCurrentStar(star);
             GameplayManager.Instance.ChangeFuel(-GameplayManager.Instance.ComputeFuelConsumptionTravelToStar(distance));
             GameplayManager.Instance.ChangeOxygen(-GameplayManager.Instance.ComputeOxygenConsumptionTravelToStar(distance));
-            HidePopupStar();
             ArriveAtStar(star);
-            ScrollToStarStart(star);
+            WarpToStarStart(star);
 
             if (GameplayManager.Instance.ShowGameOver())
             {
