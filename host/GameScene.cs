@@ -197,7 +197,8 @@ namespace Host
 
 		static void Adventure(View view, Transform canvas)
 		{
-			Transform adventure = View("AdventureView", canvas);
+			// The adventures open over the current view.
+			Transform adventure = Host.Build.Go("AdventureView", canvas).transform;
 			AdventureView adventureView = adventure.gameObject.AddComponent<AdventureView>();
 			view.AdventureView = adventureView;
 			adventureView.ui = new AdventureView.UI();
@@ -354,6 +355,8 @@ namespace Host
 			view.ResourceFoundView = foundView;
 			foundView.ui = new ResourceFoundView.UI();
 			foundView.ui.Animator = found.gameObject.AddComponent<Animator>();
+			// The hide clip ends by going back to the body's view.
+			foundView.ui.Animator.AddClipEvent("ResourceFound_Hide", 0.5f, a => a.SendMessage("ChangeViewExtern"));
 			foundView.ui.ProbeSlots = Host.Build.Go("ProbeSlots", found, false).transform;
 			foundView.ui.EmptySlots = Host.Build.Go("EmptySlots", found).transform;
 			for (int i = 0; i < 6; i++)
@@ -365,7 +368,7 @@ namespace Host
 			}
 			foundView.ui.PanelButton = Host.Build.Panel("PanelButton", found, false);
 			Button action = Host.Build.Button("ButtonAction", foundView.ui.PanelButton.transform, null);
-			foundView.ui.TextActionButton = action.GetComponentInChildren<Text>();
+			foundView.ui.TextActionButton = action.GetComponentsInChildren<Text>(true)[0];
 			Host.Build.Button("ButtonClose", foundView.ui.PanelButton.transform, "close");
 		}
 
@@ -404,6 +407,7 @@ namespace Host
 			popup.ui.Slider = Host.Build.Go<Slider>("Slider", popup.transform);
 			popup.ui.Slider.wholeNumbers = true;
 			popup.ui.Slider.maxValue = 10;
+			popup.ui.Slider.value = 5;
 			popup.ui.Slider.onValueChanged.AddListener(popup.Slider_ValueChanged);
 			popup.ui.SlideBar = Host.Build.Image("SlideBar", popup.ui.Slider.transform);
 			Host.Build.Image("FuelIcon", popup.transform);

@@ -104,7 +104,7 @@ namespace Game.Tests
 			Assert.Equal(oxygen, player.Oxygen);
 			Assert.True(star.IsVisited && star.IsExplored);
 			Assert.Equal(1, player.CountVisitedStars);
-			Assert.Equal(View.Instance.AdventureView.transform, View.Instance.CurrentView);
+			Assert.True(View.Instance.AdventureView.ui.PopupAdventure.IsVisible || View.Instance.AdventureView.ui.PopupResultText.IsVisible);
 			Assert.Equal(Data.Instance.SolarSystems.Find(s => s.Type == star.Type).Icon.Reference, star.Sprite.sprite);
 
 			DebugMode.Instance.NoAdventure = true;
@@ -134,8 +134,8 @@ namespace Game.Tests
 			Type("click Canvas/FirstContactBlue(Clone) Close");
 
 			player.SelectedStar = beacon;
-			Type("click Canvas/GalaxyView Travel");
-			Assert.Equal(View.Instance.AdventureView.transform, View.Instance.CurrentView);
+			Type("click Canvas/HUD ShowGalaxyView", "click Canvas/GalaxyView Travel");
+			Assert.True(View.Instance.ModalPanelPopup.IsVisible);
 		}
 
 		[Fact]

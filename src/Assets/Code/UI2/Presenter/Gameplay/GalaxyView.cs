@@ -244,7 +244,7 @@ namespace Assets.Code.UI2.Presenter.Gameplay
             }
             else if (DebugMode.Instance == null || !DebugMode.Instance.NoAdventure)
             {
-                View.Instance.AdventureView.GetComponent<ViewConfiguration>().ChangeView();
+                View.Instance.AdventureView.LoadView();
             }
             else
             {
