@@ -67,10 +67,10 @@ namespace Host
 			return Go<Panel>(name, parent, visible);
 		}
 
-		/// <summary>A popup, hidden, whose hide animation ends with EndHide.</summary>
+		/// <summary>A popup (it hides itself once set up) whose hide animation ends with EndHide.</summary>
 		public static T Popup<T>(string name, Transform parent, string textKey = null) where T : Popup
 		{
-			GameObject go = Go(name, parent, false);
+			GameObject go = Go(name, parent);
 			Animator animator = go.AddComponent<Animator>();
 			animator.AddClipEvent("Hide", 0.25f, a => a.SendMessage("EndHide"));
 			T popup = go.AddComponent<T>();

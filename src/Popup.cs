@@ -14,6 +14,7 @@ public class Popup : MonoBehaviour
 
     protected Animator _animator;
     protected bool _infoLoaded;
+    private bool _shown;
 
     public bool IsVisible { get; private set; }
 
@@ -22,14 +23,22 @@ public class Popup : MonoBehaviour
         _animator = GetComponent<Animator>();
     }
 
+    /// <summary>
+    /// A popup is set up with the scene, then hidden until it is shown.
+    /// </summary>
     protected virtual void Start()
     {
+        if (!_shown)
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     public virtual void Show()
     {
         gameObject.SetActive(true);
         IsVisible = true;
+        _shown = true;
         _infoLoaded = false;
         if (_animator != null)
         {

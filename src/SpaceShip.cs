@@ -844,9 +844,9 @@ public class SpaceShip : MonoBehaviour
     {
         SoundReference.Instance.PlayRepair();
         EmptySlot currentSlot = GameplayManager.Instance.CurrentEmptySlot;
-        // Caravan slots are always repaired with EstrogeneBrut; the others use the ship's
-        // ResourceBrokenSlot.
-        ResourceType resourceTypeOnBroken = currentSlot.IsCaravanSlot ? ResourceType.EstrogeneBrut : currentSlot.SpaceShip.ResourceBrokenSlot;
+        // Caravan slots are repaired with Caravane, as the repair popup asks; the others use the
+        // ship's ResourceBrokenSlot.
+        ResourceType resourceTypeOnBroken = currentSlot.IsCaravanSlot ? ResourceType.Caravane : currentSlot.SpaceShip.ResourceBrokenSlot;
         LoseResource(resourceTypeOnBroken, 1);
         currentSlot.IsBroken = false;
         BrokenSlotItem brokenSlotItem = currentSlot.GetComponentInChildren<BrokenSlotItem>();

@@ -90,6 +90,11 @@ public class View : MonoBehaviour
         Instance = this;
     }
 
+    private void Start()
+    {
+        StartCoroutine(PopupTechnology.CreateTechnologyBar());
+    }
+
     public void ShowPopup(string textOrKey)
     {
         ShowPopup(textOrKey, null);
