@@ -81,7 +81,7 @@ public class SaveManager : MonoBehaviour {
             case RuntimePlatform.WSAPlayerX64:
             case RuntimePlatform.WSAPlayerARM:
             case RuntimePlatform.WP8Player:
-                filepath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), string.Format("SolteMex Studio\\OutThereOmegaEdition\\"));
+                filepath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), string.Format("SolteMex Studio/OutThereOmegaEdition/"));
                 break;
             default:
                 break;

@@ -36,7 +36,7 @@ namespace Game.Tests
 			Engine.Wait(Commands.FramesAfterCommand);
 		}
 
-		/// <summary>A new game from the loading scene, as the main menu would start it.</summary>
+		/// <summary>The game from the loading scene, as the main menu would start it: a new one, or the saved one when there is a save.</summary>
 		protected Player NewGame(bool tutorial = false, int seed = 1234)
 		{
 			PlayerPrefs.SetInt("IsPlayingTutorial", tutorial ? 1 : 0);
