@@ -71,13 +71,16 @@ public enum GameOverType
     YellowEnding
 }
 
+/// <summary>
+/// No embryo left is the game over's successful end: NoMore and Successful are the same result.
+/// </summary>
 public enum EmbryoResult
 {
     Successful,
     Inconsistent,
     Unviabel,
     Viable,
-    NoMore
+    NoMore = Successful
 }
 
 /// <summary>

@@ -193,6 +193,8 @@ public class GameplayManager : MonoBehaviour
 					default:
 						break;
 				}
+				// The emptied gauge shows the end of the game.
+				ShowGameOver ();
 			}
 		}
 		
