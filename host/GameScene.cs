@@ -33,6 +33,7 @@ namespace Host
 			Manager<LanguageDictionary>(managers);
 			Manager<AchievementManager>(managers);
 			Manager<AlienDictionnary>(managers);
+			Manager<BundleIdentificator>(managers).bundleIdentifier = "game.example.space";
 			GameObject achievements = Host.Build.Go("Achievements", managers.transform);
 			AchievementCreator creator = achievements.AddComponent<AchievementCreator>();
 			creator.GoogleIDs = GoogleIDs();
@@ -114,6 +115,7 @@ namespace Host
 			view.GalaxyMoveable = Host.Build.Go("Moveable", galaxy).transform;
 			view.GalaxyRange = Host.Build.Go("Range", galaxy).transform;
 			view.GalaxyInvertColor = Host.Build.Go("InvertColor", galaxy).transform;
+			view.GalaxyMoveable.gameObject.AddComponent<MoveWithArrows>().speed = 300;
 			galaxyView.ui.Stars = Host.Build.Go("Stars", view.GalaxyMoveable).transform;
 			galaxyView.ui.Dots = Host.Build.Go("Dots", view.GalaxyMoveable).transform;
 			galaxyView.ui.TelescopeRange = Host.Build.Image("TelescopeRange", view.GalaxyRange).GetComponent<RectTransform>();
@@ -391,6 +393,9 @@ namespace Host
 			ProbeView probeView = probe.AddComponent<ProbeView>();
 			view.ProbeView = probeView;
 			probeView.PopupProbe = DepthPopup<PopupProbe>("PopupProbe", probe.transform, "probe");
+			TextChanged depth = probeView.PopupProbe.ui.Slider.Add<TextChanged>();
+			depth._textPublic = Host.Build.Label("Depth", probeView.PopupProbe.transform);
+			probeView.PopupProbe.ui.Slider.onValueChanged.AddListener(depth.OnTextChanged);
 
 			GameObject drill = Host.Build.Go("DrillView", canvas);
 			DrillView drillView = drill.AddComponent<DrillView>();
@@ -547,6 +552,19 @@ namespace Host
 			repair.ui.RepairButtonIcon = Host.Build.Image("Icon", repair.ui.RepairButton.transform);
 			Host.Build.Button("ButtonCancel", repair.transform, "cancel");
 			view.PopupRepairSlot = repair;
+
+			// The platform exclusions of the scene: the forum is a desktop button, the debug button
+			// and the leaderboard are left out only when forced.
+			ExcludeOnMobile mobile = popups.gameObject.AddComponent<ExcludeOnMobile>();
+			mobile.BehavoursToExclude = new MonoBehaviour[0];
+			mobile.GameObjectsToExclude = new[] { ui.PausePanel.transform.Find("ButtonForum").gameObject };
+			ExcludeOnPC pc = popups.gameObject.AddComponent<ExcludeOnPC>();
+			pc.mode = ExcludeOnPC.PcModes.Classic;
+			pc.BehavoursToExclude = new MonoBehaviour[] { ui.DebugButton };
+			pc.GameObjectsToExclude = new GameObject[0];
+			ExcludeOnWinStore winStore = popups.gameObject.AddComponent<ExcludeOnWinStore>();
+			winStore.BehavoursToExclude = new MonoBehaviour[0];
+			winStore.GameObjectsToExclude = new[] { ui.PausePanel.transform.Find("ButtonQuit").gameObject };
 
 			view.ModalPanelPopup = Host.Build.Panel("ModalPanelPopup", canvas, false);
 			Host.Build.Image("Dim", view.ModalPanelPopup.transform);
