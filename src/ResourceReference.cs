@@ -45,7 +45,6 @@ public class ResourceReferenceContainerSO : ScriptableObject
 [Serializable]
 public class Playlist
 {
-    public AudioClip[] Musics;
 }
 
 /// <summary>

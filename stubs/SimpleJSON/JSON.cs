@@ -70,10 +70,5 @@ namespace SimpleJSON
 				}
 			}
 		}
-
-		public override string ToString()
-		{
-			return _element.ValueKind == JsonValueKind.Undefined ? string.Empty : _element.GetRawText();
-		}
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		public static string LoadedScene { get; private set; }
 		public static bool QuitRequested { get; internal set; }
-		public static IEnumerable<string> SceneNames { get { return _scenes.Keys; } }
 
 		/// <summary>Registers a scene: build creates its objects as they are saved in the scene.</summary>
 		public static void RegisterScene(string name, Action build)
@@ -116,7 +115,7 @@ namespace UnityEngine
 				Messages.CallIfPresent(mb, "Update");
 			}
 			RunStarts();
-			StepCoroutines(false);
+			StepCoroutines();
 			RunInvokes();
 			foreach (MonoBehaviour mb in _behaviours.ToArray())
 			{
@@ -136,7 +135,6 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			StepCoroutines(true);
 			while (_destroyQueue.Count > 0)
 			{
 				Object[] queue = _destroyQueue.ToArray();
@@ -419,13 +417,11 @@ namespace UnityEngine
 				if (co.Owner == (object)owner && (name == null || co.Name == name)) co.Done = true;
 		}
 
-		static void StepCoroutines(bool endOfFrame)
+		static void StepCoroutines()
 		{
 			foreach (Coroutine co in _coroutines.ToArray())
 			{
-				if (co.Done || co.Owner._destroyed) continue;
-				bool waitsForEnd = co.Waiting is WaitForEndOfFrame;
-				if (waitsForEnd != endOfFrame || (!waitsForEnd && co.LastFrame == Time.frameCount)) continue;
+				if (co.Done || co.Owner._destroyed || co.LastFrame == Time.frameCount) continue;
 				if (Ready(co)) Step(co);
 			}
 			_coroutines.RemoveAll(c => c.Done || c.Owner._destroyed);
@@ -484,11 +480,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			_invokes.RemoveAll(i => i.Target == (object)target && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return _invokes.Exists(i => i.Target == (object)target && i.Method == method);
 		}
 
 		static void RunInvokes()

@@ -4,10 +4,6 @@ namespace UnityEngine.Assertions
 {
 	public static class Assert
 	{
-		public static void IsTrue(bool condition)
-		{
-			if (!condition) throw new System.Exception("Assertion failed");
-		}
 	}
 }
 
@@ -15,9 +11,5 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName)
-		{
-			Application.LoadLevel(sceneName);
-		}
 	}
 }

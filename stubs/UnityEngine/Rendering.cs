@@ -45,23 +45,12 @@ namespace UnityEngine
 			foreach (var p in source._properties) _properties[p.Key] = p.Value;
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public void SetTexture(string property, Texture texture) { _properties[property] = texture; }
-		public Texture GetTexture(string property) { object v; return _properties.TryGetValue(property, out v) ? v as Texture : null; }
 		public void SetColor(string property, Color c) { _properties[property] = c; }
-		public Color GetColor(string property) { object v; return _properties.TryGetValue(property, out v) && v is Color c ? c : Color.white; }
-		public void SetFloat(string property, float f) { _properties[property] = f; }
-		public float GetFloat(string property) { object v; return _properties.TryGetValue(property, out v) && v is float f ? f : 0f; }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 
 		/// <summary>The renderer's material (one is made on first use when none is set).</summary>
@@ -83,35 +72,23 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public float startSize = 1f;
-		public float startSpeed = 1f;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class CanvasGroup : Component
 	{
-		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public class Canvas : Behaviour
 	{
-		public float scaleFactor = 1f;
 	}
 
 	/// <summary>
@@ -125,7 +102,6 @@ namespace UnityEngine
 		readonly HashSet<string> _triggers = new HashSet<string>();
 		List<ClipEvent> _events = new List<ClipEvent>();
 		public readonly List<string> Played = new List<string>();
-		public float speed = 1f;
 
 		class ClipEvent
 		{
@@ -154,7 +130,6 @@ namespace UnityEngine
 		}
 
 		public void ResetTrigger(string name) { _triggers.Remove(name); }
-		public bool IsTriggerSet(string name) { return _triggers.Contains(name); }
 
 		public void Play(string stateName)
 		{
@@ -181,56 +156,11 @@ namespace UnityEngine
 	{
 		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
-		public float length = 1f;
-	}
-
-	public class AudioSource : Behaviour
-	{
-		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
-		public bool mute;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-	}
-
-	[Serializable]
-	public class Keyframe
-	{
-		public float time, value;
-		public Keyframe() { }
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys = new Keyframe[0];
-
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
-		public float Evaluate(float t)
-		{
-			if (keys.Length == 0) return 0f;
-			if (t <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-			{
-				if (t <= keys[i].time)
-				{
-					Keyframe a = keys[i - 1], b = keys[i];
-					return Mathf.Lerp(a.value, b.value, (t - a.time) / (b.time - a.time));
-				}
-			}
-			return keys[keys.Length - 1].value;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

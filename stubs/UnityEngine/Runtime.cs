@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale = 1f;
 
 		internal static void Advance(float dt)
 		{
@@ -52,8 +51,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -217,7 +214,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement(value); }
@@ -297,7 +293,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, KeyCode[]> _buttons = new Dictionary<string, KeyCode[]>
 		{
 			{ "Validation", new[] { KeyCode.Return, KeyCode.Space } },
-			{ "Cancel", new[] { KeyCode.Escape } },
 		};
 
 		/// <summary>The key goes down at the next frame and is released after it.</summary>
@@ -319,24 +314,15 @@ namespace UnityEngine
 		}
 
 		public static bool anyKey { get { return _held.Count > 0; } }
-		public static bool anyKeyDown { get { return _down.Count > 0; } }
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return _down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return _held.Contains(KeyCode.Mouse0 + button); }
 
 		public static bool GetButton(string name)
 		{
 			KeyCode[] keys;
 			if (!_buttons.TryGetValue(name, out keys)) throw new ArgumentException("Input Button " + name + " is not setup.");
 			return Array.Exists(keys, k => _held.Contains(k));
-		}
-
-		public static bool GetButtonDown(string name)
-		{
-			KeyCode[] keys;
-			if (!_buttons.TryGetValue(name, out keys)) throw new ArgumentException("Input Button " + name + " is not setup.");
-			return Array.Exists(keys, k => _down.Contains(k));
 		}
 	}
 
@@ -349,9 +335,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static bool fullScreen = true;
-		public static int width = 1920;
-		public static int height = 1080;
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

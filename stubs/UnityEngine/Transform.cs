@@ -68,13 +68,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
 		}
 
 		public void Translate(Vector3 translation)
@@ -82,20 +75,9 @@ namespace UnityEngine
 			_localPosition += translation;
 		}
 
-		public void Rotate(Vector3 eulers)
-		{
-			_localRotation = _localRotation * Quaternion.Euler(eulers);
-		}
-
 		public void Rotate(float x, float y, float z)
 		{
-			Rotate(new Vector3(x, y, z));
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 forward = worldPosition - position;
-			if (forward.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(forward, worldUp);
+			_localRotation = _localRotation * Quaternion.Euler(x, y, z);
 		}
 
 		public void SetParent(Transform p)
@@ -138,11 +120,6 @@ namespace UnityEngine
 			SetSiblingIndex(int.MaxValue);
 		}
 
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			List<Transform> list = _parent != null ? _parent.Children : null;
@@ -180,13 +157,6 @@ namespace UnityEngine
 		public Transform FindChild(string n)
 		{
 			return Find(n);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == other) return true;
-			return false;
 		}
 
 		internal virtual void CopyTo(Transform target)

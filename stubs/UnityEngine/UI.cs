@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<Action> _listeners = new List<Action>();
 		public void AddListener(Action call) { _listeners.Add(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() { foreach (Action a in _listeners.ToArray()) a(); }
 	}
 
@@ -22,7 +21,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<Action<T>> _listeners = new List<Action<T>>();
 		public void AddListener(Action<T> call) { _listeners.Add(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke(T value) { foreach (Action<T> a in _listeners.ToArray()) a(value); }
 	}
 }
@@ -34,7 +32,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 scrollDelta;
-		public Vector2 position;
 	}
 
 	public interface IEventSystemHandler { }
@@ -60,11 +57,9 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 
 		public void Rebuild(CanvasUpdate update) { }
 		public void SetLayoutDirty() { }
-		public void SetAllDirty() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
@@ -76,19 +71,12 @@ namespace UnityEngine.UI
 
 		public string text = string.Empty;
 		public Font font = DefaultFont;
-		public int fontSize = 14;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-	}
-
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
 	}
 
 	public class Selectable : UIBehaviour
@@ -161,19 +149,11 @@ namespace UnityEngine.UI
 	public class Scrollbar : Selectable
 	{
 		public float value;
-		public float size = 1f;
-	}
-
-	public class ScrollRect : UIBehaviour
-	{
-		public RectTransform content;
-		public Vector2 normalizedPosition;
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
 		public float preferredHeight = -1f;
-		public float preferredWidth = -1f;
 	}
 
 	public class GridLayoutGroup : UIBehaviour
