@@ -36,6 +36,14 @@ namespace Game.Tests
 			GameplayManager.Instance.Parameters.CemeteryGates = false;
 			Assert.False(CemeteryManager.Instance.HasDerivingSpaceShip(6));
 			Assert.NotNull(CemeteryManager.Instance.GetDerivingSpaceShip(6));
+
+			player.Warp("forward", "6");
+			Type("click Canvas/HUD ShowSolarSystemView");
+			player.SelectedSpatialObjectInfo = wreck;
+			SolarSystemView.Instance.ChooseOrbitSpatialObject();
+			Assert.Equal(0, player.CountSpaceShipViewed);
+			Type("click Canvas/AbandonedSpaceShipView ShowCargo");
+			Assert.Null(CemeteryManager.Instance.GetDerivingSpaceShip(6));
 		}
 
 		[Fact]
