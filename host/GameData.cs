@@ -107,20 +107,14 @@ namespace Host
 			Tech(data, technologies, TechnologyType.WormholeGenerator, "WG", false, 5, "Om1 He3", "He1", "He1");
 
 			Transform systems = Host.Build.Go("SolarSystems", go.transform).transform;
-			SolarSystemComposition[] usual =
-			{
-				Composition(null, 30, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet),
-				Composition(null, 60, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet),
-				Composition(null, 100, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet, SpatialObjectType.GardenPlanet, SpatialObjectType.GasPlanet)
-			};
-			StarType(data, systems, SolarSystemType.YellowDwarf, 20, 50, 70, Host.Build.Rgb(1f, 0.9f, 0.5f), usual);
-			StarType(data, systems, SolarSystemType.RedDwarf, 20, 40, 55, Host.Build.Rgb(1f, 0.4f, 0.3f), usual);
-			StarType(data, systems, SolarSystemType.WhiteDwarf, 12, 35, 45, Host.Build.Rgb(0.95f, 0.95f, 1f), usual);
-			StarType(data, systems, SolarSystemType.RedGiant, 12, 80, 100, Host.Build.Rgb(1f, 0.3f, 0.2f), usual);
-			StarType(data, systems, SolarSystemType.BlueGiant, 10, 90, 110, Host.Build.Rgb(0.4f, 0.6f, 1f), usual);
-			StarType(data, systems, SolarSystemType.Supernova, 6, 100, 120, Host.Build.Rgb(1f, 1f, 0.8f), usual);
-			StarType(data, systems, SolarSystemType.NeutronStar, 10, 30, 40, Host.Build.Rgb(0.7f, 0.8f, 1f), usual);
-			StarType(data, systems, SolarSystemType.BlackHole, 10, 60, 60, Host.Build.Rgb(0.2f, 0.1f, 0.3f), usual);
+			StarType(data, systems, SolarSystemType.YellowDwarf, 20, 50, 70, Host.Build.Rgb(1f, 0.9f, 0.5f));
+			StarType(data, systems, SolarSystemType.RedDwarf, 20, 40, 55, Host.Build.Rgb(1f, 0.4f, 0.3f));
+			StarType(data, systems, SolarSystemType.WhiteDwarf, 12, 35, 45, Host.Build.Rgb(0.95f, 0.95f, 1f));
+			StarType(data, systems, SolarSystemType.RedGiant, 12, 80, 100, Host.Build.Rgb(1f, 0.3f, 0.2f));
+			StarType(data, systems, SolarSystemType.BlueGiant, 10, 90, 110, Host.Build.Rgb(0.4f, 0.6f, 1f));
+			StarType(data, systems, SolarSystemType.Supernova, 6, 100, 120, Host.Build.Rgb(1f, 1f, 0.8f));
+			StarType(data, systems, SolarSystemType.NeutronStar, 10, 30, 40, Host.Build.Rgb(0.7f, 0.8f, 1f));
+			StarType(data, systems, SolarSystemType.BlackHole, 10, 60, 60, Host.Build.Rgb(0.2f, 0.1f, 0.3f));
 			data.System2And3 = Composition(go.transform, 100, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet, SpatialObjectType.TerrestrialPlanet);
 			data.System2And3.name = "System2And3";
 			data.BlueSystem = Composition(go.transform, 100, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet);
@@ -185,7 +179,8 @@ namespace Host
 			return list;
 		}
 
-		static void StarType(Data data, Transform parent, SolarSystemType type, int probability, int sizeMin, int sizeMax, Color color, SolarSystemComposition[] compositions)
+		/// <summary>A star type, whose compositions are the same for every type.</summary>
+		static void StarType(Data data, Transform parent, SolarSystemType type, int probability, int sizeMin, int sizeMax, Color color)
 		{
 			SolarSystem system = Host.Build.Go<SolarSystem>(type.ToString(), parent);
 			system.Type = type;
@@ -196,27 +191,17 @@ namespace Host
 			system.ColorStartShip = Color.Lerp(Color.white, color, 0.3f);
 			system.Icon = new ResourceReferenceSprite { Reference = Host.Build.Blank(type + "Icon") };
 			system.Orbit = new ResourceReferenceSprite { Reference = Host.Build.Blank(type + "Orbit") };
-			foreach (SolarSystemComposition composition in compositions)
-			{
-				Composition(system.transform, composition.Probability, composition.Composition.ToArray());
-			}
+			Composition(system.transform, 30, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet);
+			Composition(system.transform, 60, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet);
+			Composition(system.transform, 100, SpatialObjectType.TerrestrialPlanet, SpatialObjectType.GasPlanet, SpatialObjectType.GardenPlanet, SpatialObjectType.GasPlanet);
 			data.SolarSystems.Add(system);
 		}
 
 		static SolarSystemComposition Composition(Transform parent, int probability, params SpatialObjectType[] composition)
 		{
-			GameObject go = new GameObject("Composition" + probability);
-			if (parent != null)
-			{
-				go.transform.SetParent(parent, false);
-			}
-			SolarSystemComposition result = go.AddComponent<SolarSystemComposition>();
+			SolarSystemComposition result = Host.Build.Go<SolarSystemComposition>("Composition" + probability, parent);
 			result.Probability = probability;
 			result.Composition = new List<SpatialObjectType>(composition);
-			if (parent == null)
-			{
-				Engine.MakePrefab(go);
-			}
 			return result;
 		}
 

@@ -40,9 +40,10 @@ public class SpaceShipView : MonoBehaviour
     /// </summary>
     public void DestroySpaceShip(SpaceShipType type)
     {
-        foreach (SpaceShip spaceShip in ui.SpaceShipPlaceHolder.GetComponentsInChildren<SpaceShip>(true))
+        foreach (Transform child in ui.SpaceShipPlaceHolder)
         {
-            if (spaceShip.Type == type && spaceShip.transform.parent == ui.SpaceShipPlaceHolder)
+            SpaceShip spaceShip = child.GetComponent<SpaceShip>();
+            if (spaceShip.Type == type)
             {
                 spaceShip.transform.SetParent(null);
                 Destroy(spaceShip.gameObject);

@@ -95,21 +95,11 @@ public class View : MonoBehaviour
         StartCoroutine(PopupTechnology.CreateTechnologyBar());
     }
 
-    public void ShowPopup(string textOrKey)
-    {
-        ShowPopup(textOrKey, null);
-    }
-
-    public void ShowPopup(string textOrKey, Action actionOnClose)
-    {
-        ShowPopup(textOrKey, actionOnClose, TextAnchor.MiddleCenter);
-    }
-
     /// <summary>
     /// Shows a message popup over the others: the dictionary's text when textOrKey is a key, else the
     /// text itself. The action runs once the popup is closed.
     /// </summary>
-    public void ShowPopup(string textOrKey, Action actionOnClose, TextAnchor alignment)
+    public void ShowPopup(string textOrKey, Action actionOnClose = null, TextAnchor alignment = TextAnchor.MiddleCenter)
     {
         string text = LanguageDictionary.Instance.GetValue("interface", textOrKey) ?? textOrKey;
         PopupMessage popup = Instantiate(PrefabPopupMessage, ModalPanelPopup.transform);

@@ -117,13 +117,6 @@ namespace UnityEngine
 	{
 		internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
 		{
-			if (IsAsset(original))
-			{
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<object, object>(), true);
-				copy.name = original.name + "(Clone)";
-				return (T)copy;
-			}
 			GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject clone;
@@ -133,7 +126,7 @@ namespace UnityEngine
 				foreach (var pair in new List<KeyValuePair<object, object>>(map))
 				{
 					if (pair.Key is Component c && !(c is Transform))
-						CopyFields(c, (Component)pair.Value, map, false);
+						CopyFields(c, (Component)pair.Value, map);
 				}
 				clone.name = source.name + "(Clone)";
 				if (parent != null) clone.transform.SetParent(parent, false);
@@ -141,11 +134,6 @@ namespace UnityEngine
 				if (rotation.HasValue) clone.transform.rotation = rotation.Value;
 			}
 			return (T)map[original];
-		}
-
-		static bool IsAsset(Object o)
-		{
-			return !(o is GameObject) && !(o is Component);
 		}
 
 		static GameObject CloneObject(GameObject source, Transform parent, Dictionary<object, object> map)
@@ -171,7 +159,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static void CopyFields(object source, object target, Dictionary<object, object> map, bool allFields)
+		internal static void CopyFields(object source, object target, Dictionary<object, object> map)
 		{
 			for (Type type = source.GetType(); type != null && type != typeof(object); type = type.BaseType)
 			{
@@ -180,7 +168,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized) continue;
-					if (!engineType && !allFields && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!engineType && !IsSerializable(f.FieldType)) continue;
 					f.SetValue(target, CloneValue(f.GetValue(source), map, engineType));
 				}
@@ -222,7 +210,7 @@ namespace UnityEngine
 			if (t.IsValueType) return value;
 			if (shallowPlain && t.Assembly != typeof(Object).Assembly) return value;
 			object target = Activator.CreateInstance(t, true);
-			CopyFields(value, target, map, t.Assembly == typeof(Object).Assembly);
+			CopyFields(value, target, map);
 			return target;
 		}
 	}
