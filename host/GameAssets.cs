@@ -30,7 +30,7 @@ namespace Host
 			{
 				Planet(PlanetType.Rocky, "Rocky0", 2), Planet(PlanetType.Rocky, "Rocky1", 2), Planet(PlanetType.Rocky, "Rocky2", 1),
 				Planet(PlanetType.Gas, "Gas0", 0), Planet(PlanetType.Gas, "Gas1", 0),
-				Planet(PlanetType.Garden, "Garden0", 2), Planet(PlanetType.Garden, "Garden1", 1)
+				Planet(PlanetType.Garden, "Garden0", 2), Planet(PlanetType.Garden, "Garden1", 2), Planet(PlanetType.Garden, "Garden2", 1)
 			};
 			SoundData = Sounds();
 			RenderingData = Rendering();

@@ -19,6 +19,8 @@ namespace Host
 			Host.Build.GameplayManager(assets.Parameters);
 
 			GameObject managers = new GameObject("Managers");
+			// Data comes first: the managers read it as they are enabled.
+			GameData.Build(managers.transform, assets);
 			Manager<SaveManager>(managers);
 			Manager<EmbryoManager>(managers).ListEmbyos = new List<string>();
 			Manager<CemeteryManager>(managers);
@@ -37,7 +39,6 @@ namespace Host
 			GameObject achievements = Host.Build.Go("Achievements", managers.transform);
 			AchievementCreator creator = achievements.AddComponent<AchievementCreator>();
 			creator.GoogleIDs = GoogleIDs();
-			GameData.Build(managers.transform, assets);
 
 			GameObject cameras = new GameObject("Cameras");
 			cameras.AddComponent<Animator>();
@@ -303,9 +304,11 @@ namespace Host
 		{
 			view.LandView = View("LandView", canvas);
 			Panel land = Host.Build.Panel("Panel", view.LandView);
+			view.LandView.GetComponent<ViewConfiguration>().Panel = land;
 			Host.Build.Button("ButtonDrill", land.transform, "drill");
 			view.GardenPlanetView = View("GardenPlanetView", canvas);
 			Panel garden = Host.Build.Panel("Panel", view.GardenPlanetView);
+			view.GardenPlanetView.GetComponent<ViewConfiguration>().Panel = garden;
 			Host.Build.Button("ButtonDrill", garden.transform, "drill");
 		}
 
@@ -538,8 +541,11 @@ namespace Host
 			splitOrDrop.SplitButton = Host.Build.Button("ButtonSplit", splitOrDrop.transform, "split").transform;
 			Host.Build.Button("ButtonDrop", splitOrDrop.transform, "drop");
 			view.PopupSplitOrDrop = splitOrDrop;
+			// Held inactive until first shown, so that its Start reads the stack selected then.
+			splitOrDrop.gameObject.SetActive(false);
 
 			PopupSplit split = Host.Build.Popup<PopupSplit>("PopupSplit", popups);
+			splitOrDrop.PopupSplit = split;
 			GameAssets.ResourceItemPrefab("ResourceItem", split.transform);
 			Host.Build.Label("Description", split.transform);
 			Host.Build.Button("ButtonSubtract", split.transform, null);

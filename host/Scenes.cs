@@ -48,6 +48,7 @@ namespace Host
 		{
 			Build.GameplayManager(Assets.Parameters);
 			new GameObject("Audio").AddComponent<Audio>();
+			new GameObject("LanguageDictionary").AddComponent<LanguageDictionary>();
 			GameObject canvas = Build.Go("IntroCanvas", null);
 			canvas.AddComponent<IntroScene>();
 			IntroSceneCanvas intro = canvas.AddComponent<IntroSceneCanvas>();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The music player: records what plays; nothing is heard.
+/// The music player: records what plays; nothing is heard. With the music option off, nothing plays.
 /// </summary>
 public class Audio : MonoBehaviour
 {
@@ -16,6 +16,10 @@ public class Audio : MonoBehaviour
 
     public void PlayMusic(AudioClip clip, float fadeTime, bool loop)
     {
+        if (GameplayManager.Instance != null && !GameplayManager.Instance.Parameters.MusicState)
+        {
+            return;
+        }
         CurrentMusic = clip;
     }
 

@@ -27,8 +27,9 @@ public class EmptySlot : MonoBehaviour
     }
 
     /// <summary>
-    /// A click on the slot: the technology's options, the repair of a broken slot, or the list of
-    /// technologies to build here.
+    /// A click on the slot: the technology's options, the repair of a broken slot, the selected
+    /// resource stack moved into a free slot of the player's ship, or the list of technologies to
+    /// build here.
     /// </summary>
     public void Select()
     {
@@ -46,6 +47,12 @@ public class EmptySlot : MonoBehaviour
         else if (IsBroken)
         {
             View.Instance.PopupRepairSlot.Show();
+        }
+        else if (GameplayManager.Instance.SelectedResourceItem != null && SpaceShip == GameplayManager.Instance.Player.SpaceShip)
+        {
+            GameplayManager.Instance.SelectedResourceItem.MoveTo(this);
+            GameplayManager.Instance.SelectedResourceItem = null;
+            View.Instance.PopupSplitOrDrop.Hide();
         }
         else
         {

@@ -163,7 +163,7 @@ public class GameplayManager : MonoBehaviour
 		PlayerValue = PlayerValue + totalValue;
 
 		if (Mathf.Abs (unitValue) > Mathf.Abs (totalValue)) {
-			unitValue = totalValue;
+			unitValue = Mathf.Abs (totalValue);
 		}
 
 		int count = 1;

@@ -73,6 +73,17 @@ public class Popup : MonoBehaviour
     }
 
     /// <summary>
+    /// A hide cut short by its view going away (the animation cannot end there) ends at once.
+    /// </summary>
+    private void OnDisable()
+    {
+        if (!IsVisible && gameObject.activeSelf)
+        {
+            EndHide();
+        }
+    }
+
+    /// <summary>
     /// End of the hide animation.
     /// </summary>
     public virtual void EndHide()

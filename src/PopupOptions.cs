@@ -30,6 +30,10 @@ public class PopupOptions : Popup
     {
         GameplayManager.Instance.Parameters.MusicState = isOn;
         GameplayManager.Instance.Parameters.Save();
+        if (!isOn)
+        {
+            Audio.Instance.StopMusic(0.5f);
+        }
     }
 
     public void SetSoundState(bool isOn)

@@ -43,6 +43,17 @@ public class PopupSplit : PopupResourceItem
         }
     }
 
+    /// <summary>
+    /// The selected stack keeps the left part; the right part goes into a new stack.
+    /// </summary>
+    public void Confirm()
+    {
+        GameplayManager.Instance.SelectedResourceItem.Split(LeftPart, RightPart);
+        GameplayManager.Instance.SelectedResourceItem = null;
+        Hide();
+        View.Instance.PopupSplitOrDrop.Hide();
+    }
+
     private void Refresh()
     {
         _description.text = string.Format("{0} / {1}", LeftPart, RightPart);

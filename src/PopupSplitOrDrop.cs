@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class PopupSplitOrDrop : PopupResourceItem {
 
     public Transform SplitButton;
+    public PopupSplit PopupSplit;
 
     /// <summary>
     /// The description is filled once at Start, from the item selected at that moment.
@@ -40,5 +41,20 @@ public class PopupSplitOrDrop : PopupResourceItem {
         {
             SplitButton.gameObject.SetActive(true);
         }
+    }
+
+    public void Split()
+    {
+        PopupSplit.Show();
+    }
+
+    /// <summary>
+    /// The selected stack is thrown away and its slot freed.
+    /// </summary>
+    public void Drop()
+    {
+        GameplayManager.Instance.SelectedResourceItem.Destroy();
+        GameplayManager.Instance.SelectedResourceItem = null;
+        Hide();
     }
 }

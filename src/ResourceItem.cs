@@ -41,6 +41,34 @@ public class ResourceItem : SlotItem
     }
 
     /// <summary>
+    /// Moves the stack, whole, into a free slot; it leaves the slot it was in (a found view's or
+    /// the cargo's).
+    /// </summary>
+    public void MoveTo(EmptySlot slot)
+    {
+        if (ParentSlot != null && ParentSlot.Item == this)
+        {
+            ParentSlot.Item = null;
+        }
+        transform.SetParent(slot.transform, false);
+        Init(slot, Resource.Type, Tons);
+    }
+
+    /// <summary>
+    /// Keeps the left part in this stack and puts the right part, as a new stack of the same
+    /// resource, into its ship's first free slot, the way SpaceShip.AddResource makes one.
+    /// </summary>
+    public void Split(int leftPart, int rightPart)
+    {
+        EmptySlot slot = ParentSlot.SpaceShip.GetEmptySlot();
+        Transform part = Instantiate(RenderingReference.Instance.RenderingData.PrefabResourceItem.Reference, slot.transform.position, Quaternion.identity) as Transform;
+        part.SetParent(slot.transform);
+        part.localScale = Vector3.one;
+        part.GetComponent<ResourceItem>().Init(slot, Resource.Type, rightPart);
+        NewQuantity(leftPart);
+    }
+
+    /// <summary>
     /// A click on the stack: it becomes the selected resource and the split-or-drop popup opens.
     /// </summary>
     public void Select()

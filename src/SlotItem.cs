@@ -11,7 +11,8 @@ public class SlotItem : MonoBehaviour
     public bool IsDestroyed;
 
     /// <summary>
-    /// Frees the slot at once; the object goes at the end of the frame.
+    /// Frees the slot at once (a slot without its broken marker is no longer broken); the object
+    /// goes at the end of the frame.
     /// </summary>
     public void Destroy()
     {
@@ -19,6 +20,7 @@ public class SlotItem : MonoBehaviour
         if (ParentSlot != null && ParentSlot.Item == this)
         {
             ParentSlot.Item = null;
+            ParentSlot.IsBroken = false;
         }
         transform.SetParent(null);
         gameObject.SetActive(false);

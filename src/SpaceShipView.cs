@@ -74,6 +74,14 @@ public class SpaceShipView : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The Back button: the view the ship view replaced comes back.
+    /// </summary>
+    public void Back()
+    {
+        View.Instance.PreviousView.GetComponent<ViewConfiguration>().ChangeView();
+    }
+
     public void HideCargo()
     {
         GameplayManager.Instance.Player.SpaceShip.HideCargo();

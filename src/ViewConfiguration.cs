@@ -7,6 +7,12 @@ using UnityEngine;
 /// </summary>
 public class ViewConfiguration : MonoBehaviour
 {
+    /// <summary>
+    /// The buttons of a view without a script of its own, shown each time it loads (as the orbital
+    /// views show theirs).
+    /// </summary>
+    public Panel Panel;
+
     public void ChangeView()
     {
         ChangeView(null);
@@ -21,6 +27,10 @@ public class ViewConfiguration : MonoBehaviour
         }
 
         gameObject.SetActive(true);
+        if (Panel != null)
+        {
+            Panel.Show();
+        }
         View.Instance.PreviousView = previous;
         View.Instance.CurrentView = transform;
         BroadcastMessage("LoadView", SendMessageOptions.DontRequireReceiver);

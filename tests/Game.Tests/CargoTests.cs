@@ -65,27 +65,67 @@ namespace Game.Tests
 			extension.SetOutOfService();
 			Assert.False(ship.ui.Caravan.gameObject.activeSelf);
 			Assert.True(ship.ui.ListEmptyCaravanSlot.TrueForAll(s => s.transform.childCount == 1 && s.transform.GetChild(0).GetComponent<BrokenSlotItem>() != null));
+			extension.Destroy(false);
+			ship.CreateTechnologyItem(TechnologyType.SymbioticExt);
+			Assert.True(ship.ui.ListEmptyCaravanSlot.TrueForAll(s => !s.IsBroken));
 		}
 
 		[Fact]
-		public void ClickingAStackSelectsItAndOffersToSplitItWhenItCan()
+		public void AStackGoesOnlyIntoAFreeUnbrokenSlotAndSplitsOnlyWithMoreThanATonAndRoom()
 		{
 			Player player = NewGame();
-			player.SpaceShip.AddResource(ResourceType.Iron, 7);
+			SpaceShip ship = player.SpaceShip;
+			ship.AddResource(ResourceType.Iron, 7);
+			EmptySlot broken = ship.FindSlot(6);
+			Object.Instantiate(RenderingReference.Instance.RenderingData.PrefabBrokenSlotItem.Reference, broken.transform).GetComponent<BrokenSlotItem>().Init(broken);
 			Type("click Canvas/HUD ShowSpaceShipView", "click " + Slots + "Slot11 Select");
-			ResourceItem item = player.SpaceShip.FindSlot(5).Item as ResourceItem;
+			ResourceItem item = (ResourceItem)ship.FindSlot(5).Item;
 			Assert.Same(item, GameplayManager.Instance.SelectedResourceItem);
 			Assert.Equal(1, View.Instance.SpaceShipView.CountInteractionZone);
 			string popup = Type("screen Canvas/Popups/PopupSplitOrDrop");
-			Assert.Contains(LanguageDictionary.Instance.GetResourceName("Iron"), popup);
-			Assert.Contains("Tons \"7\"", popup);
+			Assert.Contains(LanguageDictionary.Instance.GetResourceDesc("Iron"), popup);
 			Assert.Contains("ButtonSplit", popup);
+
+			Type("click " + Slots + "Slot21 Select", "click " + Slots + "Slot00 Select");
+			Assert.True(View.Instance.PopupRepairSlot.IsVisible);
+			Assert.True(View.Instance.PopupTechnologyOptions.IsVisible);
+			Assert.Same(item, ship.FindSlot(5).Item);
+			Assert.Same(item, GameplayManager.Instance.SelectedResourceItem);
 
 			item.NewQuantity(1);
 			View.Instance.PopupSplitOrDrop.Show();
+			Assert.Contains("Tons \"1\"", Type("screen Canvas/Popups/PopupSplitOrDrop"));
 			Assert.False(View.Instance.PopupSplitOrDrop.SplitButton.gameObject.activeSelf);
-			GameplayManager.Instance.SelectedResourceItem = null;
-			Assert.Equal(0, View.Instance.SpaceShipView.CountInteractionZone);
+			item.NewQuantity(7);
+			ship.AddResource(ResourceType.Carbon, 100);
+			View.Instance.PopupSplitOrDrop.Show();
+			Assert.False(View.Instance.PopupSplitOrDrop.SplitButton.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void SplittingLeavesTheLeftPartAndPutsTheRightPartIntoAFreeSlot()
+		{
+			Player player = NewGame();
+			SpaceShip ship = player.SpaceShip;
+			ship.AddResource(ResourceType.Iron, 7);
+			Type("click Canvas/HUD ShowSpaceShipView", "click " + Slots + "Slot11 Select", "click Canvas/Popups/PopupSplitOrDrop Split", "click Canvas/Popups/PopupSplit Confirm", "wait 0.3");
+			Assert.Equal(new[] { 3, 4 }, ship.GetResources().ConvertAll(r => r.Tons));
+			Assert.Equal(ResourceType.Iron, ((ResourceItem)ship.FindSlot(6).Item).Resource.Type);
+			Assert.Null(GameplayManager.Instance.SelectedResourceItem);
+			Assert.False(View.Instance.PopupSplitOrDrop.gameObject.activeSelf);
+			Assert.DoesNotContain("PopupSplit", Type("screen Canvas/Popups"));
+		}
+
+		[Fact]
+		public void DroppingAStackFreesItsSlot()
+		{
+			Player player = NewGame();
+			SpaceShip ship = player.SpaceShip;
+			ship.AddResource(ResourceType.Iron, 7);
+			Type("click Canvas/HUD ShowSpaceShipView", "click " + Slots + "Slot11 Select", "click Canvas/Popups/PopupSplitOrDrop Drop");
+			Assert.Empty(ship.GetResources());
+			Assert.Same(ship.FindSlot(5), ship.GetEmptySlot());
+			Assert.Null(GameplayManager.Instance.SelectedResourceItem);
 		}
 
 		[Fact]

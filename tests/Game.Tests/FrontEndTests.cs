@@ -67,6 +67,7 @@ namespace Game.Tests
 		public void IntroSkipZoomsOutToTheGameChoice()
 		{
 			Start(Scenes.Intro);
+			Assert.Contains("\"" + LanguageDictionary.Instance.GetInterfaceDesc("close") + "\"", Type("screen IntroCanvas/Panel/ButtonSkip"));
 			Type("click IntroCanvas SkipIntroScene", "wait 2.1");
 			Assert.Equal(Constant.GAME_CHOICE_SCENE, Engine.LoadedScene);
 		}

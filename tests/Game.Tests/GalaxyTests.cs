@@ -112,6 +112,8 @@ namespace Game.Tests
 			Type("click Canvas/HUD ShowGalaxyView", "click Canvas/GalaxyView Travel");
 			Assert.Equal("SolarSystemView", View.Instance.CurrentView.name);
 			Assert.Equal(2, player.CountVisitedStars);
+			Type("key Escape");
+			Assert.True(MainView.Instance.ui.PausePanel.IsVisible);
 		}
 
 		[Fact]
@@ -194,6 +196,13 @@ namespace Game.Tests
 			}
 			Assert.IsType<StarInfo>(infos[0]);
 			Assert.Contains(infos, i => i.Type == SpatialObjectType.SpaceStation);
+			List<float> sizes = new List<float>();
+			for (int s = 20; s < 50; s++)
+			{
+				GalaxyView.Instance.Stars[s].CreateSolarSystem();
+				GalaxyView.Instance.Stars[s].ListSpatialObjectInfos.FindAll(i => i is PlanetInfo).ForEach(i => sizes.Add(((PlanetInfo)i).Size));
+			}
+			Assert.Contains(sizes, s => s < 0.6f);
 
 			Star second = GalaxyView.Instance.Stars[2];
 			second.CreateSolarSystem();
@@ -245,7 +254,7 @@ namespace Game.Tests
 			Assert.Equal(2, texture.Count(PlanetType.Gas));
 			Assert.Equal("Rocky1", texture.GetRendering(PlanetType.Rocky, 1).InSolarSystem.name);
 			Assert.Null(texture.GetRendering(PlanetType.Gas, 2));
-			Assert.InRange(texture.GetRandomIndex(PlanetType.Garden), 0, 1);
+			Assert.InRange(texture.GetRandomIndex(PlanetType.Garden), 0, 2);
 
 			PlanetInfo gas = new PlanetInfo(SpatialObjectType.GasPlanet);
 			gas.ListResourceQuantity = new List<Assets.Code.Utils.ResourceQuantity> { new Assets.Code.Utils.ResourceQuantity(ResourceType.Helium, 0) };

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -28,9 +29,13 @@ namespace Game.Tests
 			Commands = new Commands(Output);
 		}
 
-		/// <summary>Starts the program at the scene, with Random seeded.</summary>
+		/// <summary>Starts the program at the scene as a new run does: no script's Instance left over, Random seeded.</summary>
 		protected void Start(string scene, int seed = 1234)
 		{
+			foreach (Type type in typeof(GameplayManager).Assembly.GetTypes())
+			{
+				type.GetField("Instance", BindingFlags.Public | BindingFlags.Static)?.SetValue(null, null);
+			}
 			UnityEngine.Random.seed = seed;
 			Scenes.Start(scene);
 			Engine.Wait(Commands.FramesAfterCommand);

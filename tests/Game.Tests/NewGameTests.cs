@@ -71,6 +71,8 @@ namespace Game.Tests
 			view.ShowOnlyCargoWithAnimation();
 			Assert.False(player.SpaceShip.ui.SpaceShipImage.gameObject.activeSelf);
 			Assert.True(player.SpaceShip.ui.Slots.gameObject.activeSelf);
+			Type("click Canvas/SpaceShipView Back");
+			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
 		}
 
 		[Fact]
@@ -86,6 +88,8 @@ namespace Game.Tests
 			Type("wait 1.5");
 			Assert.Equal(0, View.Instance.GaugeFuelTextValues.childCount);
 			Assert.Equal("100", View.Instance.GaugeFuel.ui.Text.text);
+			gameplay.ChangeFuel(-130, false);
+			Assert.Equal("-100", View.Instance.GaugeFuelTextValues.GetChild(0).GetComponent<Text>().text);
 		}
 
 		[Fact]

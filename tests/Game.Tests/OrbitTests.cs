@@ -97,8 +97,8 @@ namespace Game.Tests
 			Assert.Equal(1, player.CountWormholeJumps);
 			Assert.True(GameplayManager.Instance.IsInBlackHoleMode);
 			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
-			MainView.Instance.UpdateBlackHoleRendering();
 			Assert.Same(RenderingReference.Instance.RenderingData.InvertCurrentImageColor, MainView.Instance.ui.FuelIcon.material);
+			Assert.Same(RenderingReference.Instance.RenderingData.InvertCurrentImageColor, player.CurrentStar.Sprite.material);
 			Assert.Equal(Color.black, MainView.Instance.ui.FuelText.color);
 
 			player.CurrentStar.Index = GameplayManager.Instance.PositionGreenObjective;
@@ -127,7 +127,9 @@ namespace Game.Tests
 			Assert.Equal(LanguageDictionary.Instance.GetInterfaceDesc("omegaNeeded"), PopupText());
 			player.SpaceShip.AddResource(ResourceType.Omega, 1);
 			rocky.PlantLifeSeed();
+			Random.seed = 99;
 			View.Instance.PopupConfirm.Confirm();
+			Assert.Equal(2, planet.IndexRendering);
 			Assert.Equal(SpatialObjectType.GardenPlanet, planet.Type);
 			Assert.Equal(1, player.CountPlanetsTerraformed);
 			Assert.Equal("Planet_Terraformation", rocky.ui.PlanetAnimator.LastPlayed);
@@ -169,6 +171,7 @@ namespace Game.Tests
 			Type("click Canvas/OrbitalView/OrbitalRockyView/PopupLanding Land");
 			Assert.Equal(100 - GameplayManager.Instance.ComputeFuelConsumptionTravelToSpatialObject() - cost, player.Fuel);
 			Assert.Equal(View.Instance.LandView, View.Instance.CurrentView);
+			Assert.False(rocky.ui.PopupLanding.gameObject.activeSelf);
 
 			player.Fuel = 0;
 			rocky.ui.PopupLanding.Show();
@@ -232,6 +235,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFoundStackPlacedIntoTheCargoStaysAfterTheFoundViewCloses()
+		{
+			Player player = Orbit(0);
+			((StarInfo)player.SelectedSpatialObjectInfo).ListResourceQuantity = new List<ResourceQuantity> { new ResourceQuantity(ResourceType.Hydrogen, 60) };
+			Type("click Canvas/OrbitalStarView ShowPopupProbe", "click Canvas/ProbeView LaunchProbe");
+			ResourceItem found = View.Instance.ResourceFoundView.ui.EmptySlots.GetChild(0).GetComponentInChildren<ResourceItem>();
+			int tons = found.Tons;
+			Type("click Canvas/ResourceFoundView/EmptySlots/FoundSlot0 Select", "click Canvas/SpaceShipView/SpaceShip/Nomad(Clone)/Cargo/Slots/Slot11 Select");
+			Assert.Same(found, player.SpaceShip.FindSlot(5).Item);
+			Assert.Null(GameplayManager.Instance.SelectedResourceItem);
+			Assert.False(View.Instance.PopupSplitOrDrop.IsVisible);
+
+			Type("click Canvas/ResourceFoundView HideResourceFoundView", "wait 0.6");
+			Assert.True(found != null);
+			Assert.Equal(tons, player.SpaceShip.GetResourceCount(ResourceType.Hydrogen));
+		}
+
+		[Fact]
 		public void ProbeAndDrillRefuseDryBodiesAndDepthZeroAndCapTheDepthAtTheFuel()
 		{
 			Player player = Orbit(1);
@@ -268,6 +289,9 @@ namespace Game.Tests
 			Assert.Equal(Mathf.Max((int)(30 * 5 / (10f / player.DrillCapacity)), 1), 30 - planet.ListResourceQuantity[0].Tons);
 			Type("click Canvas/ResourceFoundView SecondAction");
 			Assert.True(View.Instance.DrillView.ui.PopupDrill.IsVisible);
+			Type("click Canvas/DrillView HidePopupDrill", "click Canvas/ResourceFoundView HideResourceFoundView", "wait 0.6");
+			Assert.Equal(View.Instance.LandView, View.Instance.CurrentView);
+			Assert.Contains("ButtonDrill", Type("screen Canvas/LandView"));
 		}
 
 		[Fact]

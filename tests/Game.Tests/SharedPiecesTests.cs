@@ -139,8 +139,13 @@ namespace Game.Tests
 			Assert.Equal("Repair", SoundReference.Instance.LastSound.name);
 			SoundReference.Instance.NextMusicType = SoundReference.MusicType.GameOver;
 			Assert.Equal("GameOverMusic", Audio.Instance.CurrentMusic.name);
-			Audio.Instance.StopMusic(1f);
+			Type("click Canvas/HUD ShowOptions", "click Canvas/Popups/PopupOptions SetMusicState false");
 			Assert.Null(Audio.Instance.CurrentMusic);
+			SoundReference.Instance.NextMusicType = SoundReference.MusicType.Star;
+			Assert.Null(Audio.Instance.CurrentMusic);
+			Type("click Canvas/Popups/PopupOptions SetMusicState true");
+			SoundReference.Instance.NextMusicType = SoundReference.MusicType.Star;
+			Assert.Equal("GameplayMusic", Audio.Instance.CurrentMusic.name);
 			GameplayManager.Instance.Parameters.SoundState = false;
 			SoundReference.Instance.PlayDrill();
 			Assert.Equal("Repair", SoundReference.Instance.LastSound.name);

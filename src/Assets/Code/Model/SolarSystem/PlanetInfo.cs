@@ -40,9 +40,9 @@ namespace Assets.Code.Model.SolarSystem
         {
             this.Type = spatialObjectType;
 
-            // Dice.Range(1, 4) is read here as giving the four size cases from a 0.7 base: larger,
-            // exactly 1, slightly varied, or smaller.
-            switch (Dice.Range(1, 4))
+            // The four size cases from a 0.7 base (the upper bound is excluded): larger, exactly 1,
+            // slightly varied, or smaller.
+            switch (Dice.Range(1, 5))
             {
                 case 1:
                     this.Size += Dice.Range(0.15f, 0.25f);

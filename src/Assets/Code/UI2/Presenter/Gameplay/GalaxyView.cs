@@ -69,6 +69,27 @@ namespace Assets.Code.UI2.Presenter.Gameplay
             Instance = this;
         }
 
+        /// <summary>
+        /// The HUD and the stars shown take the black-hole rendering when that mode is on.
+        /// </summary>
+        public void LoadView()
+        {
+            MainView.Instance.UpdateBlackHoleRendering();
+            Stars.FindAll(s => s.IsExplored).ForEach(s => s.ShowStarSprite());
+        }
+
+        /// <summary>
+        /// A scroll still running when another view replaces the map ends at once.
+        /// </summary>
+        public void UnloadView()
+        {
+            if (StartTimeScrollingToStar >= 0f)
+            {
+                View.Instance.GalaxyMoveable.localPosition = _scrollTo;
+                StartTimeScrollingToStar = -1f;
+            }
+        }
+
         private void Update()
         {
             if (StartTimeScrollingToStar < 0f)
