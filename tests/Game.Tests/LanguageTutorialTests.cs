@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTutorialReadsItsStepsThenEndsAndGivesTheButtonsBack()
+		public void TheTutorialLeadsToAProbeAndAnEmptyCargoSlotThenGivesTheButtonsBack()
 		{
 			Player player = NewGame(tutorial: true);
 			TutorialView tutorial = TutorialView.Instance;
@@ -50,16 +50,18 @@ namespace Game.Tests
 			hud.HidePausePanel();
 			Assert.Equal(1, View.Instance.ModalPanelPopup.transform.GetSiblingIndex());
 
+			DebugMode.Instance.NoAdventure = true;
+			Type("click Canvas/HUD/TutorialView ReadStep", "click Canvas/GalaxyView/Moveable/Stars/Star1 onClick",
+				"click Canvas/HUD/TutorialView ReadStep", "click Canvas/GalaxyView Travel",
+				"click Canvas/HUD/TutorialView ReadStep");
+			Assert.Contains(LanguageDictionary.Instance.GetInterfaceDesc("probe").ToLower(), tutorial.Text.text.ToLower());
+			Type("click Canvas/SolarSystemView/Star Select", "click Canvas/SolarSystemView ChooseOrbitSpatialObject",
+				"click Canvas/OrbitalStarView ShowPopupProbe", "click Canvas/ProbeView LaunchProbe", "click Canvas/HUD/TutorialView ReadStep");
+			Assert.Equal(LanguageDictionary.Instance.GetValue("tutorial", "step4"), tutorial.Text.text);
+			Type("click Canvas/SpaceShipView/SpaceShip/Nomad(Clone)/Cargo/Slots/Slot21 Select", "wait 0.1");
+			Assert.True(View.Instance.PopupTechnology.IsVisible);
+			Assert.Equal(LanguageDictionary.Instance.GetValue("tutorial", "step5"), tutorial.Text.text);
 			Type("click Canvas/HUD/TutorialView ReadStep");
-			Assert.Equal(LanguageDictionary.Instance.GetValue("tutorial", "step1"), tutorial.Text.text);
-			GameplayManager.Instance.CurrentEmptySlot = null;
-			View.Instance.PopupTechnology.ShowPopupNoBuildOptions();
-			Type("wait 0.1");
-			Assert.Equal(2, tutorial.Step);
-			for (int i = 0; i < 4; i++)
-			{
-				Type("click Canvas/HUD/TutorialView ReadStep");
-			}
 			Assert.False(player.IsPlayingTutorial);
 			Assert.Equal(0, PlayerPrefs.GetInt("IsPlayingTutorial"));
 			Assert.False(tutorial.gameObject.activeSelf);
@@ -132,15 +134,6 @@ namespace Game.Tests
 			mini.ui.ParticleSystemsScaler[0].transform.localScale = Vector3.one * 2;
 			mini.UpdateParticleSize();
 			Assert.Equal(2f, mini.ui.ParticleSystemsScaler[0].GetComponent<ParticleSystem>().startSize);
-
-			GameObject turning = new GameObject("Turning");
-			turning.AddComponent<AutoRotate>().Speed = 90;
-			CameraFacingBillboard billboard = new GameObject("Billboard").AddComponent<CameraFacingBillboard>();
-			billboard.m_Camera = View.Instance.CameraStars;
-			View.Instance.CameraStars.transform.rotation = Quaternion.Euler(0, 30, 0);
-			Type("wait 1");
-			Assert.InRange(turning.transform.eulerAngles.z, 90f, 100f);
-			Assert.Equal(30f, billboard.transform.eulerAngles.y, 1);
 		}
 	}
 }

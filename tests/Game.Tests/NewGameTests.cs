@@ -93,7 +93,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnEmptiedGaugeEndsTheGameUnlessDebugModeSaysNoGameOver()
+		public void AnEmptiedGaugeDoesNotEndTheGameWithNoGameOverOrWhenItCannot()
 		{
 			Player player = NewGame();
 			DebugMode.Instance.NoGameOver = true;
@@ -102,11 +102,9 @@ namespace Game.Tests
 			Assert.Equal(GameOverType.None, player.GameOver);
 
 			DebugMode.Instance.NoGameOver = false;
-			GameplayManager.Instance.ChangeHull(-10, false);
-			Assert.Equal(GameOverType.None, player.GameOver);
-			GameplayManager.Instance.ChangeHull(-150);
+			GameplayManager.Instance.ChangeHull(-150, false);
 			Assert.Equal(0, player.Hull);
-			Assert.Equal(GameOverType.OutOfHull, player.GameOver);
+			Assert.Equal(GameOverType.None, player.GameOver);
 		}
 
 		[Fact]

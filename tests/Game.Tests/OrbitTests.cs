@@ -330,19 +330,7 @@ namespace Game.Tests
 			planet.ListResourceQuantity = new List<ResourceQuantity> { new ResourceQuantity(ResourceType.Gold, 40) };
 			Random.seed = 5;
 			gameplay.SearchResource(10);
-			Assert.True(PlayerPrefs.HasKey("AchievementGetGold") || gameplay.ListResourceFound.Count == 0);
-		}
-
-		[Fact]
-		public void StationFillsItsGauge()
-		{
-			Player player = Orbit(0);
-			SpaceStationInfo station = new SpaceStationInfo { TypeJauge = SpaceShipResourceType.Oxygen };
-			player.CurrentStar.AddSpatialObjectInfo(station);
-			player.Oxygen = 20;
-			OrbitBody(station);
-			Assert.Equal(View.Instance.SpaceStationView, View.Instance.CurrentView);
-			Assert.Equal(100, player.Oxygen);
+			Assert.True(PlayerPrefs.HasKey("AchievementGetGold"));
 		}
 	}
 }

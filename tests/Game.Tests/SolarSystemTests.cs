@@ -54,6 +54,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ABodysDescriptionShowsItsAlienWordUntilItIsLearnt()
+		{
+			Player player = AtStarTwo();
+			player.CurrentStar.ListSpatialObjectInfos[1].Type = SpatialObjectType.GardenPlanet;
+			View.Instance.SolarSystemView.ui.SpatialObjects.GetChild(0).GetComponent<SpatialObject>().Select();
+			PopupSpatialObject popup = View.Instance.SolarSystemView.ui.PopupSpatialObject;
+			Assert.EndsWith(" kelu.", popup.ui.SpaceObjectDescription.text);
+			player.Learn("word", "kelu");
+			popup.Show();
+			Type("wait 0.1");
+			Assert.EndsWith(" water.", popup.ui.SpaceObjectDescription.text);
+		}
+
+		[Fact]
 		public void OrbitingAnotherBodyPaysTheTripAndOpensItsOrbit()
 		{
 			Player player = AtStarTwo();
@@ -87,7 +101,6 @@ namespace Game.Tests
 			player.SelectedSpatialObjectInfo = player.CurrentStar.ListSpatialObjectInfos[0];
 			view.ChooseOrbitSpatialObject();
 			Assert.Equal(View.Instance.OrbitalStarView.transform, View.Instance.CurrentView);
-			Assert.Equal(Mathf.Min(100, player.Hull), player.Hull);
 
 			SpaceStationInfo station = new SpaceStationInfo();
 			station.TypeJauge = SpaceShipResourceType.Fuel;
