@@ -75,11 +75,13 @@ public class SpaceShipView : MonoBehaviour
     }
 
     /// <summary>
-    /// The Back button: the view the ship view replaced comes back.
+    /// The Back button: the view the ship view replaced comes back, and the ship button is usable
+    /// again.
     /// </summary>
     public void Back()
     {
         View.Instance.PreviousView.GetComponent<ViewConfiguration>().ChangeView();
+        MainView.Instance.DisableMainButton(null);
     }
 
     public void HideCargo()

@@ -73,6 +73,7 @@ namespace Game.Tests
 			Assert.True(player.SpaceShip.ui.Slots.gameObject.activeSelf);
 			Type("click Canvas/SpaceShipView Back");
 			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
+			Assert.True(View.Instance.SpaceShipButton.interactable);
 		}
 
 		[Fact]
