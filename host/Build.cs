@@ -31,11 +31,6 @@ namespace Host
 			return component.gameObject.AddComponent<T>();
 		}
 
-		public static T Get<T>(this GameObject go) where T : Component
-		{
-			return go.GetComponent<T>() ?? go.AddComponent<T>();
-		}
-
 		/// <summary>A text; with a key, a dictionary item keeps it in the player's language.</summary>
 		public static Text Label(string name, Transform parent, string key = null)
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal bool IsPrefab;
 		internal bool WasActiveInHierarchy;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name) : this(name, false) { }
 
@@ -34,8 +33,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)ComponentList[0]; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return _activeSelf; } }
 
@@ -147,11 +144,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
@@ -159,45 +151,6 @@ namespace UnityEngine
 				received |= Messages.Call(mb, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name + "!");
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		/// <summary>Finds an active object by name, or by a path such as "Canvas/View" from a root.</summary>
-		public static GameObject Find(string name)
-		{
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject root in Engine.LiveRoots())
-			{
-				if (parts.Length > 1 || name.StartsWith("/"))
-				{
-					if (root.name != parts[0]) continue;
-					Transform t = root.transform;
-					for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				else
-				{
-					GameObject found = FindDeep(root.transform, name);
-					if (found != null) return found;
-				}
-			}
-			return null;
-		}
-
-		static GameObject FindDeep(Transform t, string name)
-		{
-			if (!t.gameObject.activeInHierarchy) return null;
-			if (t.name == name) return t.gameObject;
-			for (int i = 0; i < t.childCount; i++)
-			{
-				GameObject g = FindDeep(t.GetChild(i), name);
-				if (g != null) return g;
-			}
-			return null;
 		}
 	}
 
@@ -222,7 +175,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
@@ -230,16 +182,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			_gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			_gameObject.SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			_gameObject.BroadcastMessage(methodName, value, options);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)

@@ -141,7 +141,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(source.name, source.transform is RectTransform);
 			map[source] = go;
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.SetActiveRaw(source.activeSelf);
 			Transform st = source.transform, t = go.transform;
 			map[st] = t;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
@@ -23,13 +22,11 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(string name) { this.name = name; }
 	}
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 
@@ -37,13 +34,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
 
-		public Material() { }
 		public Material(string name) { this.name = name; }
-		public Material(Material source)
-		{
-			name = source.name;
-			foreach (var p in source._properties) _properties[p.Key] = p.Value;
-		}
 
 		public void SetTexture(string property, Texture texture) { _properties[property] = texture; }
 		public void SetColor(string property, Color c) { _properties[property] = c; }
@@ -136,10 +127,9 @@ namespace UnityEngine
 			Run(stateName);
 		}
 
-		/// <summary>A new state interrupts the clips that were playing, and their end events.</summary>
-
 		public void StopPlayback() { }
 
+		/// <summary>A new state interrupts the clips that were playing, and their end events.</summary>
 		void Run(string name)
 		{
 			Engine.CancelAfter(this);
@@ -154,7 +144,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
 	}
 

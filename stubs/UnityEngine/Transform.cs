@@ -53,12 +53,6 @@ namespace UnityEngine
 			set { _localPosition = _parent == null ? value : value - _parent.position; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return _localRotation; }
-			set { _localRotation = value; }
-		}
-
 		public Quaternion rotation
 		{
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
@@ -196,7 +190,7 @@ namespace UnityEngine
 				if (_sizeDelta == value) return;
 				_sizeDelta = value;
 				if (gameObject != null && gameObject.activeInHierarchy)
-					SendMessage("OnRectTransformDimensionsChange", SendMessageOptions.DontRequireReceiver);
+					SendMessage("OnRectTransformDimensionsChange", null, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
