@@ -51,6 +51,7 @@ namespace Assets.Code.UI2.Presenter.Gameplay
         [HideInInspector]
         public float StartTimeScrollingToStar = -1f;
 
+        private bool _starsInBlackHoleMode;
         private Vector3 _scrollFrom;
         private Vector3 _scrollTo;
 
@@ -70,12 +71,17 @@ namespace Assets.Code.UI2.Presenter.Gameplay
         }
 
         /// <summary>
-        /// The HUD and the stars shown take the black-hole rendering when that mode is on.
+        /// The HUD takes the black-hole rendering when that mode is on, and the stars shown are
+        /// drawn again once the mode has changed (each drawing adds its components to a star).
         /// </summary>
         public void LoadView()
         {
             MainView.Instance.UpdateBlackHoleRendering();
-            Stars.FindAll(s => s.IsExplored).ForEach(s => s.ShowStarSprite());
+            if (_starsInBlackHoleMode != GameplayManager.Instance.IsInBlackHoleMode)
+            {
+                _starsInBlackHoleMode = GameplayManager.Instance.IsInBlackHoleMode;
+                Stars.FindAll(s => s.IsExplored).ForEach(s => s.ShowStarSprite());
+            }
         }
 
         /// <summary>
