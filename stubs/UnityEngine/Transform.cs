@@ -59,11 +59,6 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			_localPosition += translation;
