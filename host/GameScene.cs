@@ -541,8 +541,6 @@ namespace Host
 			splitOrDrop.SplitButton = Host.Build.Button("ButtonSplit", splitOrDrop.transform, "split").transform;
 			Host.Build.Button("ButtonDrop", splitOrDrop.transform, "drop");
 			view.PopupSplitOrDrop = splitOrDrop;
-			// Held inactive until first shown, so that its Start reads the stack selected then.
-			splitOrDrop.gameObject.SetActive(false);
 
 			PopupSplit split = Host.Build.Popup<PopupSplit>("PopupSplit", popups);
 			splitOrDrop.PopupSplit = split;

@@ -78,12 +78,13 @@ namespace Game.Tests
 			ship.AddResource(ResourceType.Iron, 7);
 			EmptySlot broken = ship.FindSlot(6);
 			Object.Instantiate(RenderingReference.Instance.RenderingData.PrefabBrokenSlotItem.Reference, broken.transform).GetComponent<BrokenSlotItem>().Init(broken);
+			ship.AddResource(ResourceType.Hydrogen, 2);
 			Type("click Canvas/HUD ShowSpaceShipView", "click " + Slots + "Slot11 Select");
 			ResourceItem item = (ResourceItem)ship.FindSlot(5).Item;
 			Assert.Same(item, GameplayManager.Instance.SelectedResourceItem);
 			Assert.Equal(1, View.Instance.SpaceShipView.CountInteractionZone);
 			string popup = Type("screen Canvas/Popups/PopupSplitOrDrop");
-			Assert.Contains(LanguageDictionary.Instance.GetResourceDesc("Iron"), popup);
+			Assert.Contains("Icon [Iron]\n    Tons \"7\"\n  ResourceType \"Iron\"", popup);
 			Assert.Contains("ButtonSplit", popup);
 
 			Type("click " + Slots + "Slot21 Select", "click " + Slots + "Slot00 Select");
@@ -100,6 +101,8 @@ namespace Game.Tests
 			ship.AddResource(ResourceType.Carbon, 100);
 			View.Instance.PopupSplitOrDrop.Show();
 			Assert.False(View.Instance.PopupSplitOrDrop.SplitButton.gameObject.activeSelf);
+			Type("click " + Slots + "Slot31 Select");
+			Assert.Contains("Icon [Hydrogen]\n    Tons \"2\"\n  ResourceType \"Hydrogen\"", Type("screen Canvas/Popups/PopupSplitOrDrop"));
 		}
 
 		[Fact]
