@@ -389,13 +389,14 @@ public class AdventureView : MonoBehaviour
         }
 
         // Exactly one follow-up runs on close: the warp, then a pending callback, then the default
-        // return to the solar system and save. The callback is cleared after it runs so it cannot
-        // fire a second time.
+        // return to the solar system and save. The callback is cleared after it runs, or when the
+        // warp goes first, so it cannot fire on a later close.
         if (_warp)
         {
             View.Instance.GalaxyView.GetComponent<ViewConfiguration>().ChangeView();
             GalaxyView.Instance.WarpToStarStart(GameplayManager.Instance.Player.CurrentStar);
             _warp = false;
+            _methodAfterClose = null;
         }
         else if (_methodAfterClose != null)
         {

@@ -181,15 +181,15 @@ public class EmbryoManager : MonoBehaviour
             string [] filePaths = Directory.GetFiles(SaveManager.Instance.GetSavePath());
             foreach (string file in filePaths)
             {
-                // Matches ".ebr" anywhere in the path, and uses full paths as PlayerPrefs keys,
-                // unlike the bare ids used elsewhere.
+                // Matches ".ebr" anywhere in the path; the file name is the embryo id, the
+                // PlayerPrefs key of its progress.
                 if (file.Contains(".ebr"))
                 {
                     File.Delete(file);
                     Debug.Log(" - removing " + file);
-                    if (PlayerPrefs.HasKey(file))
+                    if (PlayerPrefs.HasKey(Path.GetFileName(file)))
                     {
-                        PlayerPrefs.DeleteKey(file);
+                        PlayerPrefs.DeleteKey(Path.GetFileName(file));
                     }
                 }
             }

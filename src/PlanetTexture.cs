@@ -42,10 +42,11 @@ public class PlanetTexture : MonoBehaviour
 
     public int Count(PlanetType planetType)
     {
-        // Counts are cached on first use; if there are no garden entries they are recounted, and
-        // the other counters double, on every call.
+        // Counts are cached on first use; if there are no garden entries they are counted anew on
+        // every call.
         if (_countGarden == 0)
         {
+            _countRocky = _countGas = 0;
             for (int i = 0; i < RenderingPlanet3D.Length; i++)
             {
                 if (RenderingPlanet3D[i].Type == PlanetType.Garden)

@@ -8,7 +8,7 @@ public class PopupSplitOrDrop : PopupResourceItem {
     public PopupSplit PopupSplit;
 
     /// <summary>
-    /// The description is filled once at Start, from the item selected at that moment.
+    /// The description is filled at Start, from the item selected at that moment, and at each Show.
     /// </summary>
     override protected void Start()
     {
@@ -29,6 +29,7 @@ public class PopupSplitOrDrop : PopupResourceItem {
             Hide();
             return;
         }
+        _description.text = LanguageDictionary.Instance.GetResourceDesc(GameplayManager.Instance.SelectedResourceItem.Resource.Type.ToString());
 
         // Splitting needs more than one ton, an owning ship and a free slot on that ship.
         if(GameplayManager.Instance.SelectedResourceItem.Tons == 1 || 

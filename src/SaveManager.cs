@@ -65,7 +65,7 @@ public class SaveManager : MonoBehaviour {
 
     public string GetSavePath()
     {
-        string filepath = ".";
+        string filepath = "./";
         switch (Application.platform)
         {
             case RuntimePlatform.IPhonePlayer:
@@ -661,7 +661,7 @@ public class SaveManager : MonoBehaviour {
         nodePlayer.SetAttribute("SpaceFolderRange", GameplayManager.Instance.Player.SpaceFolderRange.ToString());
         nodePlayer.SetAttribute("InterplanetaryRange", GameplayManager.Instance.Player.InterplanetaryRange.ToString());
         nodePlayer.SetAttribute("DrillCapacity", GameplayManager.Instance.Player.DrillCapacity.ToString());
-        nodePlayer.SetAttribute("CurrentStarPosition", GameplayManager.Instance.Player.CurrentStarPosition.ToString());
+        nodePlayer.SetAttribute("CurrentStarPosition", GameplayManager.Instance.Player.CurrentStarPosition.ToString("R"));
 
         nodePlayer.SetAttribute("LastChanceUsed", GameplayManager.Instance.Player.LastChanceUsed.ToString());
 
@@ -717,7 +717,7 @@ public class SaveManager : MonoBehaviour {
 
                     if (item is PlanetInfo)
                     {
-                        nodeSolarObject.SetAttribute("InitialRotation", planetInfo.InitialRotation.ToString());
+                        nodeSolarObject.SetAttribute("InitialRotation", planetInfo.InitialRotation.ToString("R"));
                         nodeSolarObject.SetAttribute("IndexRendering", planetInfo.IndexRendering.ToString());
                         if (planetInfo.IsOccupiedByEnemy)
                         {
@@ -917,6 +917,7 @@ public class SaveManager : MonoBehaviour {
         catch (Exception e)
         {
             Debug.LogError(e.Message);
+            throw;
         }
     }
 
@@ -944,6 +945,7 @@ public class SaveManager : MonoBehaviour {
         catch (Exception e)
         {
             Debug.LogError(e.Message);
+            throw;
         }
     }
 }

@@ -134,9 +134,15 @@ public class SpaceShip : MonoBehaviour
             {
                 ResourceItem resourceItem = slot.transform.GetChild(0).GetComponent<ResourceItem>();
                 BrokenSlotItem brokenSlotItem = slot.transform.GetChild(0).GetComponent<BrokenSlotItem>();
+                TechnologyItem technologyItem = slot.transform.GetChild(0).GetComponent<TechnologyItem>();
                 if (resourceItem != null && !resourceItem.IsDestroyed)
                 {
                     resourceItem.Destroy();
+                }
+                if (technologyItem != null && !technologyItem.IsDestroyed)
+                {
+                    technologyItem.DestroySynergy();
+                    technologyItem.Destroy();
                 }
                 if (brokenSlotItem != null && !brokenSlotItem.IsDestroyed)
                 {
@@ -726,13 +732,12 @@ public class SpaceShip : MonoBehaviour
         bool hasEmpty = true;
         while (totalQuantity > 0 && hasEmpty)
         {
-            EmptySlot slot = GetResourceItemForNewResource(resourceType);
+            // With onlyEmptySlot, partial stacks are not topped up: new stacks go into free slots.
+            EmptySlot slot = onlyEmptySlot ? GetEmptySlot() : GetResourceItemForNewResource(resourceType);
             if (slot != null)
             {
                 // Resource présente
                 ResourceItem item = slot.Item as ResourceItem;
-                // With onlyEmptySlot, a found partial stack is still picked, but a new stack is
-                // put into that already filled slot instead of topping it up.
                 if (item != null && !onlyEmptySlot)
                 {
                     // Complete le slot

@@ -232,7 +232,7 @@ public class Star : MonoBehaviour, IScrollHandler
         {
             if (dice <= sc.Probability)
             {
-                if (scTemp == null || dice > scTemp.Probability)
+                if (scTemp == null || sc.Probability < scTemp.Probability)
                 {
                  
                     scTemp = sc;

@@ -153,18 +153,17 @@ public class TechnologyItem : SlotItem
                 res.ResultName = resource.abbreviation + ";" + resourceComposition.Quantity.ToString();
                 listResults.Add(res);
 			}
+		}
 
-			// These checks sit inside the loop, so they run once per scavenge entry and never when
-			// ToScavenge is empty.
-			if (this.Technology.Type == TechnologyType.Embryo)
-			{
-				EmbryoManager.Instance.KillEmbryo(this.ParentSlot.SpaceShip.aliveEmbryoId);
-				this.ParentSlot.SpaceShip.aliveEmbryoId = null;
-			}
-			if (this.Technology.Type == TechnologyType.SymbioticExt)
-			{
-				this.ParentSlot.SpaceShip.LoseCaravanContent();
-			}
+		// Run once, whatever the number of scavenge entries.
+		if (this.Technology.Type == TechnologyType.Embryo)
+		{
+			EmbryoManager.Instance.KillEmbryo(this.ParentSlot.SpaceShip.aliveEmbryoId);
+			this.ParentSlot.SpaceShip.aliveEmbryoId = null;
+		}
+		if (this.Technology.Type == TechnologyType.SymbioticExt)
+		{
+			this.ParentSlot.SpaceShip.LoseCaravanContent();
 		}
 
 		// Bonuses and the broken-ship icon are recomputed after removal so the removed item no

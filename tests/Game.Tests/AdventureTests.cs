@@ -135,12 +135,14 @@ namespace Game.Tests
 			Assert.Equal(1, after);
 			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
 
-			view.ShowResultValues(new List<Result> { new Result("warp", "forward", "7") });
+			view.ShowResultValues(new List<Result> { new Result("warp", "forward", "7") }, () => after++);
 			Assert.Same(GalaxyView.Instance.Stars[7], player.CurrentStar);
 			Assert.Equal(1, player.CountVisitedStars);
 			view.CloseAdventure();
 			Assert.Equal(View.Instance.GalaxyView.transform, View.Instance.CurrentView);
 			Assert.NotEqual(-1f, GalaxyView.Instance.StartTimeScrollingToStar);
+			view.ShowResultValues(new List<Result>());
+			Assert.Equal(1, after);
 		}
 
 		[Fact]

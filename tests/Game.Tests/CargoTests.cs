@@ -46,6 +46,10 @@ namespace Game.Tests
 			Assert.Equal(40, ship.LoseResource(ResourceType.Iron, 100));
 			Assert.Equal(0, ship.GetResourceCount(ResourceType.Iron));
 			Assert.Equal(8, ship.GetSlotItems().Count);
+			ship.LoseResource(ResourceType.Carbon, 5);
+			Assert.Equal(0, ship.AddResource(ResourceType.Carbon, 3, true));
+			Assert.Equal(new[] { 3, 15, 20, 20 }, ship.GetResources().ConvertAll(r => r.Tons));
+			Assert.True(ship.GetCargoSlots().TrueForAll(s => s.transform.childCount <= 1));
 		}
 
 		[Fact]
@@ -61,8 +65,11 @@ namespace Game.Tests
 			Assert.True(ship.ui.Caravan.gameObject.activeSelf);
 			Assert.Equal(0, ship.AddResource(ResourceType.Oxygen, 60));
 			Assert.True(ship.ui.ListEmptyCaravanSlot.TrueForAll(s => s.Item is ResourceItem));
+			ship.LoseResource(ResourceType.Oxygen, 20);
+			Assert.Same(ship.ui.ListEmptyCaravanSlot[0], ship.CreateTechnologyItem(TechnologyType.GeoScan).ParentSlot);
 
 			extension.SetOutOfService();
+			Assert.Null(ship.GetTechnology(TechnologyType.GeoScan));
 			Assert.False(ship.ui.Caravan.gameObject.activeSelf);
 			Assert.True(ship.ui.ListEmptyCaravanSlot.TrueForAll(s => s.transform.childCount == 1 && s.transform.GetChild(0).GetComponent<BrokenSlotItem>() != null));
 			extension.Destroy(false);
@@ -102,7 +109,9 @@ namespace Game.Tests
 			View.Instance.PopupSplitOrDrop.Show();
 			Assert.False(View.Instance.PopupSplitOrDrop.SplitButton.gameObject.activeSelf);
 			Type("click " + Slots + "Slot31 Select");
-			Assert.Contains("Icon [Hydrogen]\n    Tons \"2\"\n  ResourceType \"Hydrogen\"", Type("screen Canvas/Popups/PopupSplitOrDrop"));
+			popup = Type("screen Canvas/Popups/PopupSplitOrDrop");
+			Assert.Contains("Icon [Hydrogen]\n    Tons \"2\"\n  ResourceType \"Hydrogen\"", popup);
+			Assert.Contains("Description \"" + LanguageDictionary.Instance.GetResourceDesc("Hydrogen") + "\"", popup);
 		}
 
 		[Fact]

@@ -255,6 +255,10 @@ namespace Game.Tests
 			Assert.Equal("Rocky1", texture.GetRendering(PlanetType.Rocky, 1).InSolarSystem.name);
 			Assert.Null(texture.GetRendering(PlanetType.Gas, 2));
 			Assert.InRange(texture.GetRandomIndex(PlanetType.Garden), 0, 2);
+			PlanetTexture noGarden = new GameObject("NoGarden").AddComponent<PlanetTexture>();
+			noGarden.RenderingPlanet3D = System.Array.FindAll(texture.RenderingPlanet3D, r => r.Type != PlanetType.Garden);
+			noGarden.Count(PlanetType.Gas);
+			Assert.Equal(3, noGarden.Count(PlanetType.Rocky));
 
 			PlanetInfo gas = new PlanetInfo(SpatialObjectType.GasPlanet);
 			gas.ListResourceQuantity = new List<Assets.Code.Utils.ResourceQuantity> { new Assets.Code.Utils.ResourceQuantity(ResourceType.Helium, 0) };

@@ -116,7 +116,7 @@ namespace Game.Tests
 			NewGame();
 			SaveManager.Instance.SaveGame();
 			File.WriteAllText(SaveManager.Instance.GetSavePath() + SaveManager.STD_FILE_NAME, "not a save at all");
-			Assert.Throws<System.Xml.XmlException>(() => SaveManager.Instance.LoadSavedGame());
+			Assert.Throws<System.Security.Cryptography.CryptographicException>(() => SaveManager.Instance.LoadSavedGame());
 			Assert.NotEmpty(Debug.Errors);
 		}
 	}

@@ -196,6 +196,12 @@ namespace Game.Tests
 			embryo.SetOutOfService();
 			Assert.Null(ship.aliveEmbryoId);
 			Assert.Empty(EmbryoManager.Instance.ListEmbyos);
+
+			embryo.SetWorking();
+			embryo.Technology.ToScavenge.Clear();
+			embryo.Destroy(false);
+			Assert.Null(ship.aliveEmbryoId);
+			Assert.Empty(EmbryoManager.Instance.ListEmbyos);
 		}
 	}
 }
