@@ -387,7 +387,7 @@ public class AbandonedSpaceShipView : MonoBehaviour
                 instance.SetParent(emptySlot.transform);
                 
                 tech.Init(techItem.Technology, emptySlot);
-                if (((TechnologyItem)slot).IsWorking) tech.SetWorking();
+                if (techItem.IsWorking) tech.SetWorking();
                 else tech.SetOutOfService();
                 instance.localScale = Vector3.one;
             }

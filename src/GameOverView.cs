@@ -224,6 +224,6 @@ public class GameOverView : MonoBehaviour
 
     public void PublishScoreOnTwitter()
     {
-        View.Instance.MainView.ShowSpaceShipView(new Action(TwitterHandler.Instance.UploadScreenshotAfterLogin));
+        View.Instance.MainView.ShowSpaceShipView(TwitterHandler.Instance.UploadScreenshotAfterLogin);
     }
 }

@@ -41,7 +41,7 @@ public class OrbitalViewBlackHole : MonoBehaviour
                 OrbitalViewRocky rocky = View.Instance.OrbitalRockyView.GetComponent<OrbitalViewRocky>();
                 rocky.LoadView();
 
-                View.Instance.OrbitalView.gameObject.GetComponent<ViewConfiguration>().ChangeView(new Action(viewConfig.ChangeView));
+                View.Instance.OrbitalView.gameObject.GetComponent<ViewConfiguration>().ChangeView(viewConfig.ChangeView);
             }
             else
             {

@@ -90,12 +90,12 @@ public class ResourceFoundView : MonoBehaviour
 
     private void ShowPopupProbe()
     {
-        View.Instance.ProbeView.ShowPopupProbe((Panel)null);
+        View.Instance.ProbeView.ShowPopupProbe(null);
     }
 
     private void ShowPopupDrill()
     {
-        View.Instance.DrillView.ShowPopupDrill((Panel)null);
+        View.Instance.DrillView.ShowPopupDrill(null);
     }
 
     private void SearchResource()

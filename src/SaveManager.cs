@@ -47,7 +47,7 @@ public class SaveManager : MonoBehaviour {
         }
         else
 		{
-			GameplayManager.Instance.Player.Seed = (int)UnityEngine.Random.seed;
+			GameplayManager.Instance.Player.Seed = UnityEngine.Random.seed;
 			UnityEngine.Random.seed = GameplayManager.Instance.Player.Seed;
 
             View.Instance.GalaxyView.CreateGalaxy();
@@ -416,7 +416,7 @@ public class SaveManager : MonoBehaviour {
 
         //Set current Star ---------------------------------------------
 		int indexCurrentStar = int.Parse(nodePlayer.Attribute("IndexCurrentStar")) ;
-		GameplayManager.Instance.Player.CurrentStar = listStars.Find( s => (int)s.Index == indexCurrentStar);
+		GameplayManager.Instance.Player.CurrentStar = listStars.Find( s => s.Index == indexCurrentStar);
 		GameplayManager.Instance.Player.SelectedStar = GameplayManager.Instance.Player.CurrentStar ;
 		GameplayManager.Instance.Player.CurrentStar.ShowStarSprite();
 		GameplayManager.Instance.Player.CurrentStar.IsExplored = true ;
@@ -754,7 +754,7 @@ public class SaveManager : MonoBehaviour {
                     if (item is AbandonnedSpaceShipInfo)
                     {
                         UXmlNode nodeSpaceShipSaved = nodeSolarObject.AddChild("SpaceShip");
-                        SaveGameSpaceship((int)abSpaceAhip.Fuel, (int)abSpaceAhip.Oxygen, (int)abSpaceAhip.Hull,
+                        SaveGameSpaceship(abSpaceAhip.Fuel, abSpaceAhip.Oxygen, abSpaceAhip.Hull,
                             abSpaceAhip.SpaceShipType,
                             abSpaceAhip.IsUsed,
                             abSpaceAhip.IsViewed,
@@ -768,9 +768,9 @@ public class SaveManager : MonoBehaviour {
         }
 
         //Sauvegarde du Spaceship
-        SaveGameSpaceship((int) GameplayManager.Instance.Player.Fuel, 
-            (int)GameplayManager.Instance.Player.Oxygen,
-            (int)GameplayManager.Instance.Player.Hull,
+        SaveGameSpaceship(GameplayManager.Instance.Player.Fuel, 
+            GameplayManager.Instance.Player.Oxygen,
+            GameplayManager.Instance.Player.Hull,
             GameplayManager.Instance.Player.SpaceShip.Type, null, null, null, 
             GameplayManager.Instance.Player.SpaceShip.GetSlotItems(),
             GameplayManager.Instance.Player.SpaceShip.aliveEmbryoId,
@@ -790,7 +790,7 @@ public class SaveManager : MonoBehaviour {
 		
 		UXmlNode nodePath = doc.Root().ChildByPath(nodeName) ;
 		
-		if ((object)nodePath.Node == null)
+		if (nodePath.Node == null)
 		{	// Pour une raison inconnue, il manque les nodes à Android
 			return list ;
 		}

@@ -81,7 +81,7 @@ public class TechnologyItem : SlotItem
 		List<TechnologyItem> technologies = GameplayManager.Instance.Player.SpaceShip.GetTechnologies();
 
         // A single non-working technology is enough to show the icon.
-        if (technologies.Exists(new System.Predicate<TechnologyItem>(ti => ti.IsWorking == false)))
+        if (technologies.Exists(ti => ti.IsWorking == false))
         {
             MainView.Instance.ShowSpaceshipBreakedIcon();
 		}
@@ -140,7 +140,7 @@ public class TechnologyItem : SlotItem
 		{
             // Local copy so the predicate below captures this iteration's value.
             ResourceComposition resourceComposition = rc;
-            Resource resource = Data.Instance.Resources.Find(new System.Predicate<Resource>(r => r.Type == resourceComposition.ResourceType));
+            Resource resource = Data.Instance.Resources.Find(r => r.Type == resourceComposition.ResourceType);
 			string txt = GameplayManager.Instance.Player.GetResource(resourceComposition.ResourceType,resourceComposition.Quantity,this.ParentSlot.SpaceShip);
 
             // An empty string from GetResource means nothing was added, so no result line is
