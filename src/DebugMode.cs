@@ -44,7 +44,6 @@ public class DebugMode : MonoBehaviour
 	
 	public void OnEnable()
 	{
-		bool isEditor = Application.isEditor;
 		Instance = this;
 
 		// The refill loop starts only if the flag is already set at enable time. Clearing it ends

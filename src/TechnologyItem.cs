@@ -136,10 +136,8 @@ public class TechnologyItem : SlotItem
 			brokenSlotItem.Init(this.ParentSlot);
 		}
 
-		foreach (ResourceComposition rc in Technology.ToScavenge)
+		foreach (ResourceComposition resourceComposition in Technology.ToScavenge)
 		{
-            // Local copy so the predicate below captures this iteration's value.
-            ResourceComposition resourceComposition = rc;
             Resource resource = Data.Instance.Resources.Find(r => r.Type == resourceComposition.ResourceType);
 			string txt = GameplayManager.Instance.Player.GetResource(resourceComposition.ResourceType,resourceComposition.Quantity,this.ParentSlot.SpaceShip);
 

@@ -65,7 +65,6 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> _loading = new List<AsyncOperation>();
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath { get { return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData); } }
 		public static string LastOpenedURL { get; private set; }
 
