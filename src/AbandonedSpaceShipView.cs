@@ -81,20 +81,20 @@ public class AbandonedSpaceShipView : MonoBehaviour
 
 
         // on cree le vaisseau de l'autre
-        SpaceShip sp2;
-        SpaceShip sp1 = View.Instance.SpaceShipView.CreateSpaceShip(_otherSpaceShip.Type, out sp2);
-        sp1.Init(ui.SpecsOtherSpaceShip );
-        sp2.gameObject.SetActive(false);
+        SpaceShip boardedMiniSpaceShip;
+        SpaceShip boardedSpaceShip = View.Instance.SpaceShipView.CreateSpaceShip(_otherSpaceShip.Type, out boardedMiniSpaceShip);
+        boardedSpaceShip.Init(ui.SpecsOtherSpaceShip );
+        boardedMiniSpaceShip.gameObject.SetActive(false);
 
         _otherMiniSpaceShip = View.Instance.CurrentMiniSpaceShip;
-        View.Instance.CurrentMiniSpaceShip = sp2.ui.SpaceShipImage.GetComponent<SpriteRenderer>();
+        View.Instance.CurrentMiniSpaceShip = boardedMiniSpaceShip.ui.SpaceShipImage.GetComponent<SpriteRenderer>();
 
         // On ramene les slots dans la position de l'autre spaceship
         var otherSpaceShipSlots = _otherSpaceShip.GetCargoSlots(true);
-        var playerSpaceShipSlots = sp1.GetCargoSlots(true);
-        // This loop indexes both lists by position, so it assumes sp1 has at least as many cargo
-        // slots as the other ship and in the same order. It is built from the other ship's type,
-        // which should make the layouts match.
+        var playerSpaceShipSlots = boardedSpaceShip.GetCargoSlots(true);
+        // This loop indexes both lists by position, so it assumes boardedSpaceShip has at least as
+        // many cargo slots as the other ship and in the same order. It is built from the other
+        // ship's type, which should make the layouts match.
         for (int i = 0; i < otherSpaceShipSlots.Count; i++)
         {
             var os = otherSpaceShipSlots[i];
@@ -174,7 +174,7 @@ public class AbandonedSpaceShipView : MonoBehaviour
 
         // The fuel, oxygen and hull swap comes next, so from this point on the gauges show the
         // values of the boarded ship.
-        GameplayManager.Instance.Player.SpaceShip = sp1;
+        GameplayManager.Instance.Player.SpaceShip = boardedSpaceShip;
         // inversion du fuel, heal, etc...
         // swap fuel
         var tmpFuel = GameplayManager.Instance.Player.Fuel;
@@ -203,7 +203,8 @@ public class AbandonedSpaceShipView : MonoBehaviour
         // on debloque les achievements
         AchievementManager.Instance.UnlockAchievement(AchievementType.BoardSpaceShip);
 
-        // The player's ship is sp1 by now, so these checks look at the boarded ship's type.
+        // The player's ship is boardedSpaceShip by now, so these checks look at the boarded ship's
+        // type.
         if (GameplayManager.Instance.Player.SpaceShip.Type == SpaceShipType.Ennemi)
             AchievementManager.Instance.UnlockAchievement(AchievementType.BoardEnemySpaceShip);
 

@@ -289,14 +289,14 @@ public class AdventureView : MonoBehaviour
                     break;
                 case "destroy":
                     desc = LanguageDictionary.Instance.GetInterfaceDesc("equipmentDestroyed");
-                    var technologyType2 = GameplayManager.Instance.Player.GetTechnologyType(result.ResultName);
-                    technology = Data.Instance.Technologies.Find(t => t.Type == technologyType2);
+                    var destroyedTechnologyType = GameplayManager.Instance.Player.GetTechnologyType(result.ResultName);
+                    technology = Data.Instance.Technologies.Find(t => t.Type == destroyedTechnologyType);
                     key = LanguageDictionary.Instance.GetTechnologyName(technology.abbreviation);
                     icon = technology.Icon;
                     isTechnology = true;
                     // A destroy that resolves to TechnologyType.None is still listed but unlocks
                     // no achievement.
-                    if (technologyType2 != TechnologyType.None)
+                    if (destroyedTechnologyType != TechnologyType.None)
                     {
                         AchievementManager.Instance.UnlockAchievement(AchievementType.EquipmentDestroyed);
                     }

@@ -133,8 +133,8 @@ public class EmbryoManager : MonoBehaviour
                     List<Star> allStars = View.Instance.GalaxyView.Stars;
                     int indexCurrentStar = Instance.GetEmbryoSysyemIdx(embryoId);
                     // Find returns null if no star has this index, and the next line then throws.
-                    Star s1 = allStars.Find(s => s.Index == indexCurrentStar);
-                    AbandonnedSpaceShipInfo abandonnedSpaceShipInfo = s1.GetSpatialObjectInfo<AbandonnedSpaceShipInfo>();
+                    Star embryoStar = allStars.Find(s => s.Index == indexCurrentStar);
+                    AbandonnedSpaceShipInfo abandonnedSpaceShipInfo = embryoStar.GetSpatialObjectInfo<AbandonnedSpaceShipInfo>();
                     if (abandonnedSpaceShipInfo == null)
                     {
                         Debug.LogError("[Embryo] No spaceship in the last embryo position...");

@@ -338,31 +338,31 @@ public class MainView : MonoBehaviour
     public void UpdateBlackHoleRendering()
     {
         Material mtlInvert = null;
-        Color color1 = Color.white;
-        Color color2 = Color.black;
+        Color labelColor = Color.white;
+        Color valueColor = Color.black;
 
         if (GameplayManager.Instance.IsInBlackHoleMode)
         {
             mtlInvert = RenderingReference.Instance.RenderingData.InvertCurrentImageColor;
-            color1 = Color.black;
-            color2 = Color.white;
+            labelColor = Color.black;
+            valueColor = Color.white;
         }
 
         this.ui.FuelIcon.material = mtlInvert;
         this.ui.OxygenIcon.material = mtlInvert;
         this.ui.HullIcon.material = mtlInvert;
 
-        this.ui.FuelText.color = color1;
-        this.ui.OxygenText.color = color1;
-        this.ui.HullText.color = color1;
+        this.ui.FuelText.color = labelColor;
+        this.ui.OxygenText.color = labelColor;
+        this.ui.HullText.color = labelColor;
 
         this.ui.FuelPercentageBackground.material = mtlInvert;
         this.ui.OxygenPercentageBackground.material = mtlInvert;
         this.ui.HullPercentageBackground.material = mtlInvert;
 
-        this.ui.FuelValue.color = color2;
-        this.ui.OxygenValue.color = color2;
-        this.ui.HullValue.color = color2;
+        this.ui.FuelValue.color = valueColor;
+        this.ui.OxygenValue.color = valueColor;
+        this.ui.HullValue.color = valueColor;
     }
     #endregion
 

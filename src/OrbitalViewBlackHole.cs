@@ -70,13 +70,13 @@ public class OrbitalViewBlackHole : MonoBehaviour
             MainView.Instance.UpdateBlackHoleRendering();
 
             // The first SolarSystem whose type matches the current star's type supplies the ship
-            // tint. If none matches, ss is null and reading its colour throws when a mini ship
-            // exists.
-            SolarSystem ss = Data.Instance.SolarSystems.Find((ss2) => { return ss2.Type == GameplayManager.Instance.Player.CurrentStar.Type; });
+            // tint. If none matches, solarSystem is null and reading its colour throws when a mini
+            // ship exists.
+            SolarSystem solarSystem = Data.Instance.SolarSystems.Find((ss) => { return ss.Type == GameplayManager.Instance.Player.CurrentStar.Type; });
 
             if (View.Instance.CurrentMiniSpaceShip != null)
             {
-                View.Instance.CurrentMiniSpaceShip.color = ss.ColorStartShip;
+                View.Instance.CurrentMiniSpaceShip.color = solarSystem.ColorStartShip;
             }
 
             AchievementManager.Instance.UnlockAchievement(AchievementType.OrbitABlackHole);

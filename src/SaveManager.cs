@@ -701,13 +701,13 @@ public class SaveManager : MonoBehaviour {
                     PlanetInfo planetInfo = item as PlanetInfo;
                     SpaceStationInfo spatialStation = item as SpaceStationInfo;
                     AbandonnedSpaceShipInfo abSpaceAhip = item as AbandonnedSpaceShipInfo;
-                    IHasResources iHasScore = item as IHasResources;
+                    IHasResources iHasResources = item as IHasResources;
 
                     UXmlNode nodeSolarObject = nodeStar.AddChild("SO");
                     nodeSolarObject.SetAttribute("Type", item.Type.ToString());
-                    if (iHasScore != null)
+                    if (iHasResources != null)
                     {
-                        foreach (ResourceQuantity resource in iHasScore.ListResourceQuantity)
+                        foreach (ResourceQuantity resource in iHasResources.ListResourceQuantity)
                         {
                             UXmlNode nodeResource = nodeSolarObject.AddChild("Resource");
                             nodeResource.SetAttribute("Type", resource.ResourceType.ToString());

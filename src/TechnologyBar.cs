@@ -165,10 +165,10 @@ public class TechnologyBar : MonoBehaviour
                     TechnologyType == global::TechnologyType.Interferometer ||
                     TechnologyType == global::TechnologyType.GravitationalLens)
                 {
-                    var checkWellTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.Interferometer);
-                    var checkGYOTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.GravitationalLens);
-                    var checkTauTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.Telescope);
-                    if (checkWellTech != null && checkGYOTech != null && checkTauTech != null)
+                    var checkInterferometerTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.Interferometer);
+                    var checkGravitationalLensTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.GravitationalLens);
+                    var checkTelescopeTech = GameplayManager.Instance.Player.SpaceShip.GetTechnology(global::TechnologyType.Telescope);
+                    if (checkInterferometerTech != null && checkGravitationalLensTech != null && checkTelescopeTech != null)
                     {
                         AchievementManager.Instance.UnlockAchievement(AchievementType.BuildTelescopAllUpgrades);
                     }
