@@ -203,7 +203,7 @@ public class AdventureView : MonoBehaviour
                                     GalaxyView.Instance.ShowRanges();
                                     View.Instance.SolarSystemView.GetComponent<ViewConfiguration>().ChangeView();
                                     SoundReference.Instance.NextMusicType = SoundReference.MusicType.Star;
-                                    SaveManager.Instance.SaveGame("outthereomega.sav");
+                                    SaveManager.Instance.SaveGame(SaveManager.STD_FILE_NAME);
                                 });
                             };
                         }
@@ -412,7 +412,7 @@ public class AdventureView : MonoBehaviour
                 View.Instance.SolarSystemView.GetComponent<ViewConfiguration>().ChangeView();
                 SoundReference.Instance.NextMusicType = SoundReference.MusicType.Star;
             }
-            SaveManager.Instance.SaveGame("outthereomega.sav");
+            SaveManager.Instance.SaveGame(SaveManager.STD_FILE_NAME);
         }
     }
     #endregion

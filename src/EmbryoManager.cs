@@ -51,7 +51,7 @@ public class EmbryoManager : MonoBehaviour
 
         SaveManager.Instance.SaveGame(embryoId);
         // Also rewrites the main save so it lists the new embryo.
-        SaveManager.Instance.SaveGame("outthereomega.sav");
+        SaveManager.Instance.SaveGame(SaveManager.STD_FILE_NAME);
         ListEmbyos.Add(embryoId);
         return embryoId;
     }
@@ -60,7 +60,7 @@ public class EmbryoManager : MonoBehaviour
     {
         Debug.Log("[Embryo] SetEmbryoProgress for embryo " + embryoId + " in system " + system);
         PlayerPrefs.SetInt(embryoId, system);
-		SaveManager.Instance.SaveGame("outthereomega.sav");
+		SaveManager.Instance.SaveGame(SaveManager.STD_FILE_NAME);
     }
 
     public void ResetEmbryoProgress(string embryoId)

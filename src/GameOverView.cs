@@ -88,7 +88,7 @@ public class GameOverView : MonoBehaviour
 
             this.ComputeScore();
 
-            SaveManager.Instance.DeleteSavedGame("outthereomega.sav");
+            SaveManager.Instance.DeleteSavedGame(SaveManager.STD_FILE_NAME);
 
             SoundReference.Instance.NextMusicType = SoundReference.MusicType.GameOver;
         }

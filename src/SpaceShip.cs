@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Code.Model;
+using Assets.Code.UI2.Presenter.Gameplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -602,11 +603,11 @@ public class SpaceShip : MonoBehaviour
                 if (item.Technology.TelescopeRange != 0 && telescopeWork && isMainSpaceShip)
                 {
                     // Ranges are kept in units of 64: a module range of 2 adds 128.
-                    GameplayManager.Instance.Player.TelescopeRange += item.Technology.TelescopeRange * 64;
+                    GameplayManager.Instance.Player.TelescopeRange += item.Technology.TelescopeRange * GalaxyView.RangeUnit;
                 }
                 if (item.Technology.SpaceFolderRange != 0 && spacefolderWork && isMainSpaceShip)
                 {
-                    GameplayManager.Instance.Player.SpaceFolderRange += item.Technology.SpaceFolderRange * 64;
+                    GameplayManager.Instance.Player.SpaceFolderRange += item.Technology.SpaceFolderRange * GalaxyView.RangeUnit;
                 }
 
                 if (item.Technology.Drill != 0 && drillWork && isMainSpaceShip)
@@ -668,13 +669,13 @@ public class SpaceShip : MonoBehaviour
                                     case TechnologyCompetenceType.TelescopRange:
                                         if (telescopeWork && isMainSpaceShip)
                                         {
-                                            GameplayManager.Instance.Player.TelescopeRange += synergy.Bonus * 64;
+                                            GameplayManager.Instance.Player.TelescopeRange += synergy.Bonus * GalaxyView.RangeUnit;
                                         }
                                         break;
                                     case TechnologyCompetenceType.CosmicFolderRange:
                                         if (spacefolderWork && isMainSpaceShip)
                                         {
-                                            GameplayManager.Instance.Player.SpaceFolderRange += synergy.Bonus * 64;
+                                            GameplayManager.Instance.Player.SpaceFolderRange += synergy.Bonus * GalaxyView.RangeUnit;
                                         }
                                         break;
                                     case TechnologyCompetenceType.InterplanetaryReactor:

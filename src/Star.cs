@@ -91,7 +91,7 @@ public class Star : MonoBehaviour, IScrollHandler
     {
         // The 1.1275 factor converts galaxy-map anchored distance into the light units that
         // TelescopeRange and SpaceFolderRange are measured in.
-        float distanceLight = 1.1275f * Vector3.Distance(RectTransform.anchoredPosition, GameplayManager.Instance.Player.CurrentStar.RectTransform.anchoredPosition);
+        float distanceLight = GalaxyView.LightFactor * Vector3.Distance(RectTransform.anchoredPosition, GameplayManager.Instance.Player.CurrentStar.RectTransform.anchoredPosition);
 
         bool isInTelescopeRange = distanceLight <= GameplayManager.Instance.Player.TelescopeRange;
         bool isInSpaceFolderRange = distanceLight <= GameplayManager.Instance.Player.SpaceFolderRange;

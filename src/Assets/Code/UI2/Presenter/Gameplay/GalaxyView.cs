@@ -58,12 +58,12 @@ namespace Assets.Code.UI2.Presenter.Gameplay
         /// <summary>
         /// A light unit is this many map units.
         /// </summary>
-        private const float LightFactor = 1.1275f;
+        public const float LightFactor = 1.1275f;
 
         /// <summary>
         /// Travel distances are counted in range units of 64 light.
         /// </summary>
-        private const float RangeUnit = 64f;
+        public const float RangeUnit = 64f;
 
         public void OnEnable()
         {
