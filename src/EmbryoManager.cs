@@ -187,9 +187,10 @@ public class EmbryoManager : MonoBehaviour
                 {
                     File.Delete(file);
                     Debug.Log(" - removing " + file);
-                    if (PlayerPrefs.HasKey(Path.GetFileName(file)))
+                    string embryoId = Path.GetFileName(file);
+                    if (PlayerPrefs.HasKey(embryoId))
                     {
-                        PlayerPrefs.DeleteKey(Path.GetFileName(file));
+                        PlayerPrefs.DeleteKey(embryoId);
                     }
                 }
             }

@@ -89,7 +89,7 @@ public class Star : MonoBehaviour, IScrollHandler
 	/// </summary>
 	public void onClick()
     {
-        // The 1.1275 factor converts galaxy-map anchored distance into the light units that
+        // The light factor converts galaxy-map anchored distance into the light units that
         // TelescopeRange and SpaceFolderRange are measured in.
         float distanceLight = GalaxyView.LightFactor * Vector3.Distance(RectTransform.anchoredPosition, GameplayManager.Instance.Player.CurrentStar.RectTransform.anchoredPosition);
 
